@@ -1,0 +1,9 @@
+namespace OceanSync.Core.Enums;
+
+/// <summary>
+/// Light is zero and is therefore the default theme value.
+/// </summary>
+public enum Theme
+{
+  Light, Dark
+}
