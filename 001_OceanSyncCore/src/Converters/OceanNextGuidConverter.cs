@@ -1,19 +1,33 @@
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using System;
+using System.Linq.Expressions;
 
 namespace OceanSync.Core.Converters
 {
     /// <summary>
-    /// Stores a Guid as uppercase hyphenated text, so 0f8fad5b-d9cb-469f-a165-70867728950e is
-    /// written as 0F8FAD5B-D9CB-469F-A165-70867728950E.
+    /// Stores a Guid as uppercase text in braces, e.g. {0A1B2C3D-0000-0000-0000-00000000000F}.
     /// </summary>
     public class OceanNextGuidConverter : ValueConverter<Guid, string>
     {
-        public OceanNextGuidConverter() : base(
-            v => v.ToString().ToUpper(),
-            v => Guid.Parse(v)
-        )
-        {
+        private static readonly Expression<Func<Guid, string>> ConvertToProviderExpression = x => ToDbString(x);
+        private static readonly Expression<Func<string, Guid>> ConvertFromProviderExpression = x => ToGuid(x);
 
+        public OceanNextGuidConverter() : base(ConvertToProviderExpression, ConvertFromProviderExpression)
+        {
+        }
+
+        private static string ToDbString(Guid guid)
+        {
+            // Guid.ToString() gives lowercase without braces, so both the case change and the
+            // braces are added here.
+            return ("{" + guid.ToString().ToUpper()) + "}";
+        }
+
+        private static Guid ToGuid(string s)
+        {
+            // Reading back relies on the Guid constructor accepting the braced form; text in any
+            // other unreadable format throws.
+            return new Guid(s);
         }
     }
 }
