@@ -8,6 +8,11 @@ namespace OceanSync.Core.Enums
         NotSet = 0,
         MyBoxMessage = 1,
         MyBoxTrustUserMessage = 2,
-        CloudMessage = 3
+        CloudMessage = 3,
+        Misc = 4,
+        Notification = 5,
+        Alarm = 6,
+        Info = 7,
+        System = 8
     }
 }

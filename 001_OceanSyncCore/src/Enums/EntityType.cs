@@ -22,4 +22,5 @@ public enum EntityType
   TrustedUsers = 70,
   SharedRow = 80,
   CloudSyncNotification = 90,
+  TubeLog = 91,
 }

@@ -1,4 +1,4 @@
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -396,6 +396,9 @@ namespace OceanSync.DesktopApp
             var traybarContext = _serviceProvider.GetService<TaskbarViewModel>();
             
             _traybarIcon.DataContext = traybarContext;
+            // H.NotifyIcon creates an icon declared as a resource only on request; false keeps
+            // the process out of Windows Efficiency Mode.
+            _traybarIcon.ForceCreate(false);
             
             _cancelToken = _serviceProvider.GetService<CancellationTokenSource>();
             

@@ -10,7 +10,6 @@ using Microsoft.Extensions.Logging;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.Entities;
 using OceanSync.DesktopApp.Models.LogProviders;
-using OceanSync.Extensions;
 using OceanSync.Helper;
 
 namespace OceanSync.ViewModel;
@@ -117,7 +116,7 @@ public class DebugViewModel : DependencyObject
     {
         // The whole reload runs on the UI thread because QueueItems is bound to the DataGrid and
         // is a DependencyProperty.
-        App.Current.Dispatcher.Invoke(() =>
+        Application.Current.Dispatcher.Invoke(() =>
         {
             // A fresh context per refresh keeps queue rows from being cached between polls.
             using var db = new SyncDbContext(_dbContextOptions);
@@ -148,7 +147,7 @@ public class DebugViewModel : DependencyObject
                 Thread.Sleep(200);
                 if (!PauseLogviewer)
                 {
-                    App.Current.Dispatcher.Invoke(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         DebugText = _logService.GetFormattedLogs(SelectedLogLevel?.Content?.ToString());
                     });
@@ -163,7 +162,7 @@ public class DebugViewModel : DependencyObject
     private void PerformLogViewClearBtn(object commandParameter)
     {
         _logService.Clear();
-        App.Current.Dispatcher.Invoke(() =>
+        Application.Current.Dispatcher.Invoke(() =>
         {
             DebugText = _logService.GetFormattedLogs(SelectedLogLevel?.Content?.ToString());
         });

@@ -13,7 +13,6 @@ using OceanSync.DesktopApp.Models.Interfaces;
 using OceanSync.Helper;
 using System.Windows;
 using System.Windows.Controls;
-using OceanSync.Core.Logging;
 
 namespace OceanSync.ViewModel;
 
@@ -108,10 +107,10 @@ public class SettingsViewModel : DependencyObject
     {
         switch (args.ActionMessage)
         {
-            case NotificationActionMessage.CloudConnection:
+            case NotificationActionMessage.EnableSignIn:
                 SetSignInState(_authService.IsLoggedIn());
                 break;
-            case NotificationActionMessage.LastAuthCloudConnectionTimeSet:
+            case NotificationActionMessage.UpdateLastSyncTime:
                 // Same parse and local-time conversion as the constructor, so a bad stored value
                 // throws here as well.
                 var lastSyncDateTime = DateTime.Parse(RegistryHelper.ReadStringFromOceanSyncRegistry("LastAuthCloudConnection"));
@@ -310,7 +309,7 @@ public class SettingsViewModel : DependencyObject
                 Application.Current.Dispatcher.Invoke(() => { SetValue(PauseForBatterySaverModeProperty, value); });
                 RegistryHelper.WriteIntToOceanSyncRegistry("PauseForBatterySaverMode", Convert.ToInt32(value));
 
-                _notificationService.SendMessage(NotificationActionMessage.EvaluateStartOrPauseSync);
+                _notificationService.SendMessage(NotificationActionMessage.PauseForBatterySaverModeChanged);
             }
         }
     }

@@ -1,10 +1,9 @@
 using System;
 using System.Drawing;
 using System.Threading;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using OceanSync.Core.Logging;
 using OceanSync.DesktopApp.Helper;
 using OceanSync.DesktopApp.Models;
 using OceanSync.DesktopApp.Models.EventArguments;
@@ -110,7 +109,7 @@ namespace OceanSync.ViewModel
         /// </summary>
         private void NotificationServiceOnMessageSent(object sender, MessageHubEventArgs args)
         {
-            if (args.ActionMessage == NotificationActionMessage.CloudConnection)
+            if (args.ActionMessage == NotificationActionMessage.EnableSignIn)
             {
                 EnableSignIn(!_authService.IsLoggedIn());
             }
@@ -246,14 +245,18 @@ namespace OceanSync.ViewModel
 
         private void UpdateTrayIcon()
         {
-            // Any theme other than Light or Dark leaves the current icon unchanged.
-            if (_currentTheme == Theme.Light)
-                _traybarIcon.Icon = _alertEnabled ? _lightTrayIconAlert : _lightTrayIcon;
-            if (_currentTheme == Theme.Dark)
-                _traybarIcon.Icon = _alertEnabled ? _darkTrayIconAlert : _darkTrayIcon;
+            // The icon is a dependency property of H.NotifyIcon's TaskbarIcon, so it is assigned on
+            // the UI thread together with the tooltip.
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                // Any theme other than Light or Dark leaves the current icon unchanged.
+                if (_currentTheme == Theme.Light)
+                    _traybarIcon.Icon = _alertEnabled ? _lightTrayIconAlert : _lightTrayIcon;
+                if (_currentTheme == Theme.Dark)
+                    _traybarIcon.Icon = _alertEnabled ? _darkTrayIconAlert : _darkTrayIcon;
 
-            // The icon is assigned on the calling thread; only the tooltip is dispatched.
-            Application.Current.Dispatcher.Invoke(() => { ToolTip = _tooltip; });
+                ToolTip = _tooltip;
+            });
         }
 
         private void ThemesServiceOnThemeChanged(object sender, ThemeEventArgs args)

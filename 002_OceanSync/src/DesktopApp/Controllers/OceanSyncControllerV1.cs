@@ -15,8 +15,6 @@ using OceanSync.DesktopApp.Controllers.Filters;
 using OceanSync.DesktopApp.Models;
 using OceanSync.DesktopApp.Models.Helpers;
 using OceanSync.DesktopApp.Models.Interfaces;
-using OceanSync.DesktopApp.ViewModels;
-using OceanSync.DesktopApp.ViewModels.Base;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -27,14 +25,10 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using OceanSync.Core.Configurations;
-using OceanSync.Core.Model.Telemetrics;
-using OceanSync.DesktopApp.Models.Client;
 using OceanSync.Core.DTOs.OceanNext;
 using OceanSync.DesktopApp.Models.Factories;
 using OceanSync.DesktopApp.Extensions;
 using OceanSync.DesktopApp.Models.SyncCommands;
-using OceanSync.Core.Scheduler.SchedulerJobs;
 using OceanSync.DesktopApp.Helper;
 
 namespace OceanSync.DesktopApp.Controllers
@@ -90,7 +84,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetEcho([FromQuery] EchoDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.RequestEcho);
+            var request = dto.ToCommandRequest(CommandType.ECHO);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             // The signature covers the Newtonsoft serialization of commandAck as it is at this
             // point. Any change to commandAck after signing would not be covered, so signing must
@@ -106,7 +100,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostEnableDebugCommand([FromBody] EnableDebugCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.ControlDebugEnable);
+            var request = dto.ToCommandRequest(CommandType.ENABLEDEBUG);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -117,7 +111,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostExposureLogsCommand([FromBody] ExposureLogsCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.ListExposureLogs);
+            var request = dto.ToCommandRequest(CommandType.EXPOSURELOGS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -172,7 +166,7 @@ namespace OceanSync.DesktopApp.Controllers
                 RequestedCommandId = responsedata.RequestedCommandId,
                 Response = responsedata.Response,
                 Status = responsedata.Status,
-                ReturnCode = CommandResponseStatus.Success.ToString(),
+                ReturnCode = CommandResponseStatus.OK.ToString(),
                 ReturnText = ""
             };
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(myDto));
@@ -184,7 +178,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetGetMessagesCommand([FromQuery] GetMessagesCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.CloudSyncMessages);
+            var request = dto.ToCommandRequest(CommandType.GETMESSAGES);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -195,7 +189,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetGetCloudSyncNotificationsCommand([FromQuery] GetCloudSyncNotificationsCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.CloudSyncNotifications);
+            var request = dto.ToCommandRequest(CommandType.GETCLOUDSYNCNOTIFICATIONS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -206,7 +200,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetGetNewsCommand([FromQuery] GetNewsCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.NotifyNews);
+            var request = dto.ToCommandRequest(CommandType.GETNEWS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -217,7 +211,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetGetCloudSyncInfoCommand([FromQuery] GetCloudSyncInfoCommandRequest dto)
         {
-            var request = dto.ToCommandRequest(CommandType.CloudSyncGetInfo);
+            var request = dto.ToCommandRequest(CommandType.GETCLOUDSYNCINFO);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -250,7 +244,7 @@ namespace OceanSync.DesktopApp.Controllers
             {
                 DateTime = DateTime.UtcNow,
                 CommandId = dto.CommandId,
-                ReturnCode = CommandResponseStatus.Success.ToString(),
+                ReturnCode = CommandResponseStatus.OK.ToString(),
                 ReturnText = "",
                 OceanSyncVersion = version?.ToString(),
                 ConnectedCloud = await checkCloudConnectionTask,
@@ -279,7 +273,7 @@ namespace OceanSync.DesktopApp.Controllers
                     DateTime = DateTime.UtcNow,
                     CommandId = dto.CommandId,
                     ReturnText = "Not logged in to cloud.",
-                    ReturnCode = CommandResponseStatus.Error.ToString()
+                    ReturnCode = CommandResponseStatus.FAIL.ToString()
                 };
             }
             else
@@ -295,7 +289,7 @@ namespace OceanSync.DesktopApp.Controllers
                         DateTime = DateTime.UtcNow,
                         CommandId = dto.CommandId,
                         ReturnText = "Invalid local user id.",
-                        ReturnCode = CommandResponseStatus.Error.ToString()
+                        ReturnCode = CommandResponseStatus.FAIL.ToString()
                     };
                 }
                 else
@@ -305,7 +299,7 @@ namespace OceanSync.DesktopApp.Controllers
                         DateTime = DateTime.UtcNow,
                         CommandId = dto.CommandId,
                         ReturnText = "",
-                        ReturnCode = CommandResponseStatus.Success.ToString(),
+                        ReturnCode = CommandResponseStatus.OK.ToString(),
                         UserId = userId
                     };
                 }
@@ -332,7 +326,7 @@ namespace OceanSync.DesktopApp.Controllers
                 {
                     DateTime = DateTime.UtcNow,
                     CommandId = dto.CommandId,
-                    ReturnCode = CommandResponseStatus.Error.ToString(),
+                    ReturnCode = CommandResponseStatus.FAIL.ToString(),
                     ReturnText = "Not logged in to cloud."
                 };
             }
@@ -360,7 +354,7 @@ namespace OceanSync.DesktopApp.Controllers
                 {
                     DateTime = DateTime.UtcNow,
                     CommandId = dto.CommandId,
-                    ReturnCode = CommandResponseStatus.Success.ToString(),
+                    ReturnCode = CommandResponseStatus.OK.ToString(),
                     ReturnText = "",
                     DisplayName = user.Name,
                     Firstname = user.GivenName,
@@ -381,7 +375,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetGetSettingsCommand([FromQuery] GetSettingsCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.SettingsGet);
+            var request = dto.ToCommandRequest(CommandType.GETSETTINGS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -392,7 +386,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostGuiDevicesCommand([FromBody] GuiDevicesCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.GuiDevices);
+            var request = dto.ToCommandRequest(CommandType.GUIDEVICES);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -403,7 +397,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMyBoxPushAllCommand([FromBody] MyBoxPushAllCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.MyBoxPushAll);
+            var request = dto.ToCommandRequest(CommandType.MYBOXPUSHALL);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -414,7 +408,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMyBoxPullAllCommand([FromBody] MyBoxPullAllCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.MyBoxPullAll);
+            var request = dto.ToCommandRequest(CommandType.MYBOXPULLALL);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -425,7 +419,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMyBoxDeviceActivationCommand([FromBody] MyBoxDeviceActivationCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.MyBoxDeviceActivation);
+            var request = dto.ToCommandRequest(CommandType.MYBOXDEVICEACTIVATION);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -436,7 +430,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> GetMyBoxDeviceActivationStatusCommand([FromQuery] MyBoxDeviceActivationStatusCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.MyBoxDeviceActivationStatus);
+            var request = dto.ToCommandRequest(CommandType.MYBOXDEVICEACTIVATIONSTATUS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -447,7 +441,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMyBoxShareEntityCommand([FromBody] MyBoxShareEntityCommandDto myBoxShareEntityCommandDto)
         {
-            var request = myBoxShareEntityCommandDto.ToCommandRequest(CommandType.MyBoxShareEntity);
+            var request = myBoxShareEntityCommandDto.ToCommandRequest(CommandType.MYBOXSHAREENTITY);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -463,7 +457,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostLoginCommand([FromBody] LoginCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.Login);
+            var request = dto.ToCommandRequest(CommandType.LOGIN);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -473,7 +467,7 @@ namespace OceanSync.DesktopApp.Controllers
             if (RegistryHelper.ReadIntFromOceanSyncRegistry("ConnectedToNext") <= 0)
             {
                 RegistryHelper.WriteIntToOceanSyncRegistry("ConnectedToNext",1);
-                _notificationService.SendMessage(NotificationActionMessage.USERLOGIN_CLOUD);
+                _notificationService.SendMessage(NotificationActionMessage.EnableSignIn);
             }
             return Ok(commandAck);
         }
@@ -485,14 +479,14 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostLoginPasswordCommand([FromBody] LoginPasswordCommandRequest dto)
         {
-            var request = dto.ToCommandRequest(CommandType.LoginPassword);
+            var request = dto.ToCommandRequest(CommandType.LOGINPASSWORD);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
             if (RegistryHelper.ReadIntFromOceanSyncRegistry("ConnectedToNext") <= 0)
             {
                 RegistryHelper.WriteIntToOceanSyncRegistry("ConnectedToNext",1);
-                _notificationService.SendMessage(NotificationActionMessage.USERLOGIN_CLOUD);
+                _notificationService.SendMessage(NotificationActionMessage.EnableSignIn);
             }
             return Ok(commandAck);
         }
@@ -501,7 +495,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostLogoutCommand([FromBody] LogoutCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.Logout);
+            var request = dto.ToCommandRequest(CommandType.LOGOUT);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -512,7 +506,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMeterInfo([FromBody] MeterInfoDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.ListMeterInfo);
+            var request = dto.ToCommandRequest(CommandType.METERINFO);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -523,7 +517,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostOpenDebugCommand([FromBody] OpenDebugCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.ControlDebugOpen);
+            var request = dto.ToCommandRequest(CommandType.OPENDEBUG);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -534,7 +528,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostSupportFilesCommand([FromBody] SupportFilesCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.SupportPackage);
+            var request = dto.ToCommandRequest(CommandType.SUPPORTFILES);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -565,7 +559,7 @@ namespace OceanSync.DesktopApp.Controllers
                 _dbContext.TelemetricsData.AddRange(dto.ToEntities());
                 await _dbContext.SaveChangesAsync();
                 // The success acknowledgement is created only after the save returns.
-                var commandAck = _oceanCommandFactory.CreateAckResponse(dto.CommandId, CommandAckStatus.ACK_SUCCESS);
+                var commandAck = _oceanCommandFactory.CreateAckResponse(dto.CommandId, CommandAckStatus.OK);
 
                 
                 var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
@@ -579,7 +573,7 @@ namespace OceanSync.DesktopApp.Controllers
                 // Only the message is logged, not the exception object, so the stack trace is not
                 // recorded.
                 _logger.LogError(e.Message);
-                var commandAck = _oceanCommandFactory.CreateAckResponse(dto.CommandId, CommandAckStatus.ACK_INTERNAL_ERROR);
+                var commandAck = _oceanCommandFactory.CreateAckResponse(dto.CommandId, CommandAckStatus.FAIL);
                 var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
                 Response.Headers.Add("x-signature",signature);
                 return Ok(commandAck);
@@ -591,7 +585,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostSetSettingsCommand([FromBody] SetSettingsCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.SettingsSet);
+            var request = dto.ToCommandRequest(CommandType.SETSETTINGS);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -603,7 +597,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostMyBoxRestartCommand([FromBody] MyBoxRestartCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.MyBoxRestart);
+            var request = dto.ToCommandRequest(CommandType.MYBOXRESTART);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -614,7 +608,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostTrustUserCommand([FromBody] TrustUserCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.TrustUser);
+            var request = dto.ToCommandRequest(CommandType.TRUSTUSER);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -625,7 +619,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostReadMessageCommand([FromBody] ReadMessageCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.ReadMessage);
+            var request = dto.ToCommandRequest(CommandType.READMESSAGE);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -636,7 +630,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostDeleteMessageCommand([FromBody] DeleteMessageCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.DeleteMessage);
+            var request = dto.ToCommandRequest(CommandType.DELETEMESSAGE);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
@@ -647,7 +641,7 @@ namespace OceanSync.DesktopApp.Controllers
         [DoNotAllowInvalid]
         public async Task<ActionResult<CommandAck>> PostCreateFreeTrialCommand([FromBody] CreateFreeTrialCommandDto dto)
         {
-            var request = dto.ToCommandRequest(CommandType.CreateFreeTrial);
+            var request = dto.ToCommandRequest(CommandType.CREATEFREETRIAL);
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);

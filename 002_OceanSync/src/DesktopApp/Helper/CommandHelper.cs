@@ -16,7 +16,7 @@ public static class CommandHelper
         }
         catch (Exception)
         {
-            return CommandType.NoCommand;
+            return CommandType.UNKNOWN;
         }
     }
 }

@@ -6,7 +6,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using OceanSync.Core.Enums;
 using OceanSync.DesktopApp.Helper;
-using OceanSync.DesktopApp.Helpers;
 using OceanSync.DesktopApp.Models.EventArguments;
 using OceanSync.DesktopApp.Models.Interfaces;
 using OceanSync.DesktopApp.Models.Services;
@@ -151,14 +150,14 @@ public class MainViewModel : DependencyObject
     {
         switch (args.ActionMessage)
         {
-            case NotificationActionMessage.OpenSettings:
+            case NotificationActionMessage.OpenDiagnostics:
                 Diagnostics();
                 break;
-            case NotificationActionMessage.CheckSignIn:
+            case NotificationActionMessage.EnableSignIn:
                 // The sign-in button is offered only while no user is logged in.
                 UserSignInEnabled = !_authService.IsLoggedIn();
                 break;
-            case NotificationActionMessage.NotSignedIn:
+            case NotificationActionMessage.DisableSignIn:
                 UserSignInEnabled = false;
                 break;
         }

@@ -1,7 +1,6 @@
 using System.ComponentModel;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using OceanSync.DesktopApp.Helper;
-using OceanSync.DesktopApp.Helpers;
 using Application = System.Windows.Application;
 using Window = System.Windows.Window;
 
@@ -36,23 +35,23 @@ namespace OceanSync.DesktopApp.Views
                         // Example with the taskbar at the bottom, the popup point at (1800, 1040)
                         // and a 400 by 600 window: Left = 1800 - 400 - 100 = 1300 and Top = 1040 -
                         // 600 = 440.
-                        Left = taskbarIcon.GetPopupTrayPosition().X - Width - 100;
-                        Top = taskbarIcon.GetPopupTrayPosition().Y - Height;
+                        Left = TaskbarIcon.GetPopupTrayPosition().X - Width - 100;
+                        Top = TaskbarIcon.GetPopupTrayPosition().Y - Height;
                     }
                     else if (TaskbarHelper.Position == TaskbarPosition.Top)
                     {
-                        Left = taskbarIcon.GetPopupTrayPosition().X - Width - 100;
-                        Top = taskbarIcon.GetPopupTrayPosition().Y;
+                        Left = TaskbarIcon.GetPopupTrayPosition().X - Width - 100;
+                        Top = TaskbarIcon.GetPopupTrayPosition().Y;
                     }
                     else if (TaskbarHelper.Position == TaskbarPosition.Left)
                     {
-                        Left = taskbarIcon.GetPopupTrayPosition().X;
-                        Top = taskbarIcon.GetPopupTrayPosition().Y - Height - 100;
+                        Left = TaskbarIcon.GetPopupTrayPosition().X;
+                        Top = TaskbarIcon.GetPopupTrayPosition().Y - Height - 100;
                     }
                     else if (TaskbarHelper.Position == TaskbarPosition.Right)
                     {
-                        Left = taskbarIcon.GetPopupTrayPosition().X - Width;
-                        Top = taskbarIcon.GetPopupTrayPosition().Y - Height - 100;
+                        Left = TaskbarIcon.GetPopupTrayPosition().X - Width;
+                        Top = TaskbarIcon.GetPopupTrayPosition().Y - Height - 100;
                     }
 
                     // If the taskbar position matches none of the four edges, the window keeps its

@@ -18,5 +18,6 @@ namespace OceanSync.Core.DTOs.OceanNext.Responses
         InvalidEmailExpression = 11,
         UserBlocked = 12,
         UnknownError = 100,
+        Expired = 101,
     }
 }

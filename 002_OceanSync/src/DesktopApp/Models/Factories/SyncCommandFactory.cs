@@ -44,32 +44,32 @@ public class SyncCommandFactory
         // both places.
         ISyncCommand command = commandType switch
         {
-            CommandType.Login => _serviceProvider.GetService<LoginCommand>()!,
-            CommandType.Logout => _serviceProvider.GetService<LogoutCommand>()!,
-            CommandType.Echo => _serviceProvider.GetService<EchoCommand>()!,
-            CommandType.GetNews => _serviceProvider.GetService<GetNewsCommand>()!,
-            CommandType.GetMessages => _serviceProvider.GetService<GetMessagesCommand>()!,
-            CommandType.MeterInfo => _serviceProvider.GetService<MeterInfoCommand>()!,
-            CommandType.ExposureLogs => _serviceProvider.GetService<ExposureLogsCommand>()!,
-            CommandType.GuiDevices => _serviceProvider.GetService<GuiDevicesCommand>()!,
-            CommandType.SupportFiles => _serviceProvider.GetService<SupportFilesCommand>()!,
-            CommandType.OpenDebug => _serviceProvider.GetService<OpenDebugCommand>()!,
-            CommandType.EnableDebug => _serviceProvider.GetService<EnableDebugCommand>()!,
-            CommandType.GetCloudSyncInfo => _serviceProvider.GetService<GetCloudSyncInfoCommand>()!,
-            CommandType.SetSettings => _serviceProvider.GetService<SetSettingsCommand>()!,
-            CommandType.GetSettings => _serviceProvider.GetService<GetSettingsCommand>()!,
-            CommandType.MyBoxPullAll => _serviceProvider.GetService<MyBoxPullAllCommand>()!,
-            CommandType.MyBoxPushAll => _serviceProvider.GetService<MyBoxPushAllCommand>()!,
-            CommandType.MyBoxDeviceActivation => _serviceProvider.GetService<MyBoxDeviceActivationCommand>()!,
-            CommandType.MyBoxDeviceActivationStatus => _serviceProvider.GetService<MyBoxDeviceActivationStatusCommand>()!,
-            CommandType.MyBoxShareEntity => _serviceProvider.GetService<MyBoxShareEntityCommand>()!,
-            CommandType.MyBoxRestart => _serviceProvider.GetService<MyBoxRestartCommand>()!,
-            CommandType.TrustUser => _serviceProvider.GetService<TrustUserCommand>()!,
-            CommandType.LoginPassword => _serviceProvider.GetService<LoginPasswordCommand>()!,
-            CommandType.ReadMessage => _serviceProvider.GetService<ReadMessageCommand>()!,
-            CommandType.DeleteMessage => _serviceProvider.GetService<DeleteMessageCommand>()!,
-            CommandType.GetCloudSyncNotifications => _serviceProvider.GetService<GetCloudSyncNotificationsCommand>()!,
-            CommandType.CreateFreeTrial => _serviceProvider.GetService<CreateFreeTrialCommand>()!,
+            CommandType.LOGIN => _serviceProvider.GetService<LoginCommand>()!,
+            CommandType.LOGOUT => _serviceProvider.GetService<LogoutCommand>()!,
+            CommandType.ECHO => _serviceProvider.GetService<EchoCommand>()!,
+            CommandType.GETNEWS => _serviceProvider.GetService<GetNewsCommand>()!,
+            CommandType.GETMESSAGES => _serviceProvider.GetService<GetMessagesCommand>()!,
+            CommandType.METERINFO => _serviceProvider.GetService<MeterInfoCommand>()!,
+            CommandType.EXPOSURELOGS => _serviceProvider.GetService<ExposureLogsCommand>()!,
+            CommandType.GUIDEVICES => _serviceProvider.GetService<GuiDevicesCommand>()!,
+            CommandType.SUPPORTFILES => _serviceProvider.GetService<SupportFilesCommand>()!,
+            CommandType.OPENDEBUG => _serviceProvider.GetService<OpenDebugCommand>()!,
+            CommandType.ENABLEDEBUG => _serviceProvider.GetService<EnableDebugCommand>()!,
+            CommandType.GETCLOUDSYNCINFO => _serviceProvider.GetService<GetCloudSyncInfoCommand>()!,
+            CommandType.SETSETTINGS => _serviceProvider.GetService<SetSettingsCommand>()!,
+            CommandType.GETSETTINGS => _serviceProvider.GetService<GetSettingsCommand>()!,
+            CommandType.MYBOXPULLALL => _serviceProvider.GetService<MyBoxPullAllCommand>()!,
+            CommandType.MYBOXPUSHALL => _serviceProvider.GetService<MyBoxPushAllCommand>()!,
+            CommandType.MYBOXDEVICEACTIVATION => _serviceProvider.GetService<MyBoxDeviceActivationCommand>()!,
+            CommandType.MYBOXDEVICEACTIVATIONSTATUS => _serviceProvider.GetService<MyBoxDeviceActivationStatusCommand>()!,
+            CommandType.MYBOXSHAREENTITY => _serviceProvider.GetService<MyBoxShareEntityCommand>()!,
+            CommandType.MYBOXRESTART => _serviceProvider.GetService<MyBoxRestartCommand>()!,
+            CommandType.TRUSTUSER => _serviceProvider.GetService<TrustUserCommand>()!,
+            CommandType.LOGINPASSWORD => _serviceProvider.GetService<LoginPasswordCommand>()!,
+            CommandType.READMESSAGE => _serviceProvider.GetService<ReadMessageCommand>()!,
+            CommandType.DELETEMESSAGE => _serviceProvider.GetService<DeleteMessageCommand>()!,
+            CommandType.GETCLOUDSYNCNOTIFICATIONS => _serviceProvider.GetService<GetCloudSyncNotificationsCommand>()!,
+            CommandType.CREATEFREETRIAL => _serviceProvider.GetService<CreateFreeTrialCommand>()!,
             _ => throw LogNotImplemented(item.Command)
         };
 
@@ -88,7 +88,7 @@ public class SyncCommandFactory
     {
         switch (item.Command)
         {
-            case CommandType.Login:
+            case CommandType.LOGIN:
             {
                 var response = item.ToCommandResponse<LoginResponseDto>();
                 var data = JsonConvert.DeserializeObject<LoginResponseData>(item.CommandResponseData);
@@ -97,30 +97,30 @@ public class SyncCommandFactory
                 response.UserId = data?.UserId ?? Guid.Empty;
                 return response;
             }
-            case CommandType.LoginPassword:
+            case CommandType.LOGINPASSWORD:
             {
                 var response = item.ToCommandResponse<LoginPasswordResponse>();
                 var data = JsonConvert.DeserializeObject<LoginPasswordResponseData>(item.CommandResponseData);
                 response.UserId = data?.UserId ?? Guid.Empty;
                 return response;
             }
-            case CommandType.Logout:
+            case CommandType.LOGOUT:
             {
                 var response = item.ToCommandResponse<LogoutResponseDto>();
                 // Logout carries no payload and always clears the user id.
                 response.UserId = Guid.Empty;
                 return response;
             }
-            case CommandType.Echo:
+            case CommandType.ECHO:
                 return item.ToCommandResponse<EchoResponseDto>();
-            case CommandType.GetNews:
+            case CommandType.GETNEWS:
             {
                 var response = item.ToCommandResponse<GetNewsResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetNewsResponseData>(item.CommandResponseData);
                 response.NewsResponses = data?.NewsResponses;
                 return response;
             }
-            case CommandType.GetCloudSyncInfo:
+            case CommandType.GETCLOUDSYNCINFO:
             {
                 var response = item.ToCommandResponse<GetCloudSyncInfoResponse>();
                 // The payload is deserialized into the response type itself, and only the two
@@ -130,21 +130,21 @@ public class SyncCommandFactory
                 response.LastAuthCloudConnection = data?.LastAuthCloudConnection;
                 return response;
             }
-            case CommandType.GetMessages:
+            case CommandType.GETMESSAGES:
             {
                 var response = item.ToCommandResponse<GetMessagesResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetMessagesResponseData>(item.CommandResponseData);
                 response.CloudMessages = data?.CloudMessages;
                 return response;
             }
-            case CommandType.GetCloudSyncNotifications:
+            case CommandType.GETCLOUDSYNCNOTIFICATIONS:
             {
                 var response = item.ToCommandResponse<GetCloudSyncNotificationsResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetCloudSyncNotificationsResponseData>(item.CommandResponseData);
                 response.CloudSyncNotifications = data?.CloudSyncNotifications;
                 return response;
             }
-            case CommandType.GetCommandStatus:
+            case CommandType.GETCOMMANDSTATUS:
             {
                 var response = item.ToCommandResponse<GetCommandStatusResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetCommandStatusResponseData>(item.CommandResponseData);
@@ -155,14 +155,14 @@ public class SyncCommandFactory
                 response.Status = data?.Status;
                 return response;
             }
-            case CommandType.MeterInfo:
+            case CommandType.METERINFO:
             {
                 var response = item.ToCommandResponse<MeterInfoResponseDto>();
                 var data = JsonConvert.DeserializeObject<MeterInfoResponseData>(item.CommandResponseData);
                 response.MeterModel = data?.MeterModel;
                 return response;
             }
-            case CommandType.ExposureLogs:
+            case CommandType.EXPOSURELOGS:
             {
                 var response = item.ToCommandResponse<ExposureLogsResponseDto>();
                 var data = JsonConvert.DeserializeObject<ExposureLogsCommandResponseData>(item.CommandResponseData);
@@ -170,7 +170,7 @@ public class SyncCommandFactory
                 response.Failed = data?.Failed;
                 return response;
             }
-            case CommandType.GuiDevices:
+            case CommandType.GUIDEVICES:
             {
                 var response = item.ToCommandResponse<GuiDevicesResponseDto>();
                 var data = JsonConvert.DeserializeObject<GuiDevicesResponseData>(item.CommandResponseData);
@@ -179,7 +179,7 @@ public class SyncCommandFactory
                 response.GuiDeviceId = data?.GuiDeviceId ?? -1;
                 return response;
             }
-            case CommandType.MyBoxPushAll:
+            case CommandType.MYBOXPUSHALL:
             {
                 var response = item.ToCommandResponse<MyBoxPushAllResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxPushAllResponseData>(item.CommandResponseData);
@@ -191,7 +191,7 @@ public class SyncCommandFactory
 
                 return response;
             }
-            case CommandType.MyBoxPullAll:
+            case CommandType.MYBOXPULLALL:
             {
                 var response = item.ToCommandResponse<MyBoxPullAllResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxPullAllResponseData>(item.CommandResponseData);
@@ -214,7 +214,7 @@ public class SyncCommandFactory
 
                 return response;
             }
-            case CommandType.MyBoxShareEntity:
+            case CommandType.MYBOXSHAREENTITY:
             {
                 var response = item.ToCommandResponse<MyBoxShareEntityResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxShareEntityResponseData>(item.CommandResponseData);
@@ -231,7 +231,7 @@ public class SyncCommandFactory
 
                 return response;
             }
-            case CommandType.MyBoxDeviceActivation:
+            case CommandType.MYBOXDEVICEACTIVATION:
             {
                 var response = item.ToCommandResponse<MyBoxDeviceActivationResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxDeviceActivationResponseData>(item.CommandResponseData);
@@ -254,7 +254,7 @@ public class SyncCommandFactory
 
                 return response;
             }
-            case CommandType.MyBoxDeviceActivationStatus:
+            case CommandType.MYBOXDEVICEACTIVATIONSTATUS:
             {
                 var response = item.ToCommandResponse<MyBoxDeviceActivationStatusResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxDeviceActivationStatusResponseData>(item.CommandResponseData);
@@ -275,14 +275,14 @@ public class SyncCommandFactory
 
                 return response;
             }
-            case CommandType.GetUserId:
+            case CommandType.GETUSERID:
             {
                 var response = item.ToCommandResponse<GetUserIdResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetUserIdResponseData>(item.CommandResponseData);
                 response.UserId = data?.UserId ?? Guid.Empty;
                 return response;
             }
-            case CommandType.SupportFiles:
+            case CommandType.SUPPORTFILES:
             {
                 var response = item.ToCommandResponse<SupportFilesResponseDto>();
                 var data = JsonConvert.DeserializeObject<SupportFilesResponseData>(item.CommandResponseData);
@@ -290,18 +290,18 @@ public class SyncCommandFactory
                 response.SupportFileId = data?.SupportFileId ?? -1;
                 return response;
             }
-            case CommandType.OpenDebug:
+            case CommandType.OPENDEBUG:
                 return item.ToCommandResponse<OpenDebugResponseDto>();
-            case CommandType.EnableDebug:
+            case CommandType.ENABLEDEBUG:
                 return item.ToCommandResponse<EnableDebugResponseDto>();
-            case CommandType.GetOceanSyncInfo:
+            case CommandType.GETOCEANSYNCINFO:
             {
                 var response = item.ToCommandResponse<GetOceanSyncInfoResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetOceanSyncInfoResponseData>(item.CommandResponseData);
                 response.OceanSyncVersion = data?.OceanSyncVersion;
                 return response;
             }
-            case CommandType.GetUserInfo:
+            case CommandType.GETUSERINFO:
             {
                 var response = item.ToCommandResponse<GetUserInfoResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetUserInfoResponseData>(item.CommandResponseData);
@@ -312,7 +312,7 @@ public class SyncCommandFactory
                 response.ServiceInfo = data?.ServiceInfo;
                 return response;
             }
-            case CommandType.SetSettings:
+            case CommandType.SETSETTINGS:
             {
                 var response = item.ToCommandResponse<SetSettingsResponseDto>();
                 // SetSettings, MyBoxRestart, TrustUser, ReadMessage, DeleteMessage and
@@ -322,14 +322,14 @@ public class SyncCommandFactory
                 response.FailedItems = data?.FailedItems;
                 return response;
             }
-            case CommandType.GetSettings:
+            case CommandType.GETSETTINGS:
             {
                 var response = item.ToCommandResponse<GetSettingsResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetSettingsResponseData>(item.CommandResponseData);
                 response.OceanNextSettings = data?.OceanNextSettings;
                 return response;
             }
-            case CommandType.MyBoxRestart:
+            case CommandType.MYBOXRESTART:
             {
                 var response = item.ToCommandResponse<MyBoxRestartResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxRestartResponseDto>(item.CommandResponseData);
@@ -337,28 +337,28 @@ public class SyncCommandFactory
                 response.AllEntitiesShredded = data?.AllEntitiesShredded ?? false;
                 return response;
             }
-            case CommandType.TrustUser:
+            case CommandType.TRUSTUSER:
             {
                 var response = item.ToCommandResponse<TrustUserResponseDto>();
                 var data = JsonConvert.DeserializeObject<TrustUserResponseDto>(item.CommandResponseData);
                 response.UpdatedTrustDetails = data?.UpdatedTrustDetails;
                 return response;
             }
-            case CommandType.ReadMessage:
+            case CommandType.READMESSAGE:
             {
                 var response = item.ToCommandResponse<ReadMessageResponseDto>();
                 var data = JsonConvert.DeserializeObject<ReadMessageResponseDto>(item.CommandResponseData);
                 response.MessagesRead = data?.MessagesRead;
                 return response;
             }
-            case CommandType.DeleteMessage:
+            case CommandType.DELETEMESSAGE:
             {
                 var response = item.ToCommandResponse<DeleteMessageResponseDto>();
                 var data = JsonConvert.DeserializeObject<DeleteMessageResponseDto>(item.CommandResponseData);
                 response.MessagesDeleted = data?.MessagesDeleted;
                 return response;
             }
-            case CommandType.CreateFreeTrial:
+            case CommandType.CREATEFREETRIAL:
             {
                 var response = item.ToCommandResponse<SubscriptionDetailsResponseDto>();
                 var data = JsonConvert.DeserializeObject<SubscriptionDetailsResponseDto>(item.CommandResponseData);

@@ -57,28 +57,28 @@ namespace OceanSync.DesktopApp.Models.Helpers
 
                 await AddQueueItemToDb(oceanQueueItem);
 
-                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.Success);
+                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.OK);
             }
             catch (LoginAlreadyInProgressException)
             {
                 // A login already queued means the sign-in window may be open, so it is brought
                 // forward instead of starting another.
                 WindowHelper.FocusAndBringWindowToTop("melmeRio login");
-                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.LoginInProgress);
+                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.LOGIN_ALREADY_IN_PROGRESS);
             }
             catch (LogoutAlreadyInProgressException)
             {
-                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.LogoutInProgress);
+                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.LOGOUT_ALREADY_IN_PROGRESS);
             }
             catch (DuplicateCommandException e)
             {
                 _logger.LogInformation(e, "Error. Duplicate command found");
-                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.AlreadyHandled);
+                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.DUPLICATE_CID);
             }
             catch (Exception e)
             {
                 _logger.LogWarning(e, "Error when queueing command");
-                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.UnknownError);
+                return _oceanCommandFactory.CreateAckResponse(cr.CommandId, CommandAckStatus.FAIL);
             }
         }
 
@@ -101,8 +101,8 @@ namespace OceanSync.DesktopApp.Models.Helpers
             Guid commandId = cr.CommandId;
 
             // Check if any log in or log out command is in inprogress
-            string loginCommandStr = CommandType.Login.ToString();
-            string logoutCommandStr = CommandType.Logout.ToString();
+            string loginCommandStr = CommandType.LOGIN.ToString();
+            string logoutCommandStr = CommandType.LOGOUT.ToString();
 
             // Login check
             if (cr.Command == loginCommandStr)
@@ -139,9 +139,9 @@ namespace OceanSync.DesktopApp.Models.Helpers
 
             // Check duplicates for system commands, There should be only one.
             if (oceanQueueItem.InternalCommand || 
-                commandType == CommandType.ExposureStateCheck || 
-                commandType == CommandType.ExposureDatabaseUpload ||
-                commandType == CommandType.ExposureLogUpload )
+                commandType == CommandType.EXPOSURESTATECHECK || 
+                commandType == CommandType.EXPOSUREDATABASEUPLOAD ||
+                commandType == CommandType.EXPOSURELOGUPLOAD )
             {
                 if (_dbContext.QueueItem.Any(x => x.Command == oceanQueueItem.Command))
                 {

@@ -27,7 +27,7 @@ namespace OceanSync.DesktopApp.Models.Helpers
 
             // The returned ack is discarded; a refused or failed sign-in is not reported to the
             // caller.
-            await _commandHandler.HandleCommandRequest(commandDto.ToCommandRequest(CommandType.Login), true);
+            await _commandHandler.HandleCommandRequest(commandDto.ToCommandRequest(CommandType.LOGIN), true);
         }
 
         public async Task SignOut()
@@ -38,7 +38,7 @@ namespace OceanSync.DesktopApp.Models.Helpers
                 CommandId = Guid.NewGuid(),
             };
 
-            await _commandHandler.HandleCommandRequest(commandDto.ToCommandRequest(CommandType.Logout), true);
+            await _commandHandler.HandleCommandRequest(commandDto.ToCommandRequest(CommandType.LOGOUT), true);
         }
     }
 }

@@ -25,7 +25,8 @@ namespace OceanSync.DesktopApp.Models.Interfaces
         /// is returned.
         /// </summary>
         NotificationItem AddNotification(string title, string description, string icon,
-            Action? notificationAction = null, bool isAlert = false, bool showWindow = false, bool forceAdd = false);
+            Action? notificationAction = null, bool isAlert = false, bool showWindow = false, bool forceAdd = false,
+            bool closeOnNextMessage = false, bool closeable = true, bool showIndeterminateProgressBar = false);
 
         /// <summary>
         /// Returns the affected item.

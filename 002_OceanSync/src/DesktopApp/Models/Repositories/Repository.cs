@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using OceanSync.Core.Data;
 using OceanSync.Core.DTOs.Cloud;
-using OceanSync.Core.DTOs.OceanNext.Requests;
 using OceanSync.Core.DTOs.OceanNext.Responses;
 using OceanSync.Core.DTOs.OceanSync;
 using OceanSync.Core.Data.Entities;
@@ -129,7 +128,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
 
             // The manifest holds the newest LastModified already cached, so only newer messages
             // are requested.
-            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FetchMessages);
+            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FETCHMESSAGES);
 
             // Unread and read messages are both fetched so the cache mirrors the full set.
             var messages = await GetCloudMessages(false, lastSync, correlationId);
@@ -157,7 +156,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
             // Messages are stored before the manifest advances; if storing throws, the manifest
             // keeps its old value and the batch is fetched again.
             _localStorage.AddMessages(messages);
-            _localStorage.UpdateLastSyncCacheManifest(CommandType.FetchMessages, lastModified);
+            _localStorage.UpdateLastSyncCacheManifest(CommandType.FETCHMESSAGES, lastModified);
         }
 
         public async Task UpdateLocalCloudSyncNotificationsCache(string? correlationId = null)
@@ -170,7 +169,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
                 await _dbContext.SaveChangesAsync();
             }
 
-            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FetchCloudSyncNotifications);
+            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FETCHCLOUDSYNCNOTIFICATIONS);
             var cloudSyncNotifications = await GetCloudSyncNotifications(lastSync, correlationId);
             if (!cloudSyncNotifications.Any())
             {
@@ -187,7 +186,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
 
             // Stored before the manifest moves so a failure leaves the old point in place.
             _localStorage.AddCloudSyncNotifications(cloudSyncNotifications);
-            _localStorage.UpdateLastSyncCacheManifest(CommandType.FetchCloudSyncNotifications, lastModified);
+            _localStorage.UpdateLastSyncCacheManifest(CommandType.FETCHCLOUDSYNCNOTIFICATIONS, lastModified);
         }
 
         /// <summary>
@@ -212,7 +211,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
         public async Task UpdateLocalNewsCache(string correlationId)
         {
             // News has no cache reset step, unlike messages and notifications.
-            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FetchNews);
+            var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FETCHNEWS);
 
             var news = await GetCloudNewsAfterLastModified(lastSync, correlationId);
 
@@ -224,7 +223,7 @@ namespace OceanSync.DesktopApp.Models.Repositories
             var lastModified = new[] { lastSync, news.Max(x => x.LastModified) }.Max();
 
             _localStorage.AddNews(news);
-            _localStorage.UpdateLastSyncCacheManifest(CommandType.FetchNews, lastModified);
+            _localStorage.UpdateLastSyncCacheManifest(CommandType.FETCHNEWS, lastModified);
         }
 
         /// <summary>

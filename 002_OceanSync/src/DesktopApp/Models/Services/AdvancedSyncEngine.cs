@@ -171,7 +171,7 @@ namespace OceanSync.DesktopApp.Models.Services
                             QueueDateTime = command.DateTime,
                             CommandResponseData = returnJson,
                             CommandRequestDto = queueItem.Data,
-                            ReturnCode = CommandResponseStatus.SUCCESS.ToString(),
+                            ReturnCode = CommandResponseStatus.OK.ToString(),
                             ReturnText = string.Empty,
                             InternalCommand = queueItem.InternalCommand,
                         };
@@ -195,7 +195,7 @@ namespace OceanSync.DesktopApp.Models.Services
                     catch (AuthenticationCancelledException)
                     {
                         await SendFailedResponse(context.QueueItem.FirstOrDefault(x => x.CommandId == command.CommandId), command, "User Cancelled Login", null,
-                            returnCode: CommandResponseStatus.USER_CANCELLED.ToString());
+                            returnCode: CommandResponseStatus.CANCELLED.ToString());
                         // SendFailedResponse re-reads the item and works in its own context.
                         // Clearing the tracker detaches whatever this run's context still tracks
                         // for it.
@@ -210,7 +210,7 @@ namespace OceanSync.DesktopApp.Models.Services
                     {
                         // The item stays queued with no response and no failure count. Later
                         // commands that need IsLoggedIn are skipped for the rest of this run.
-                        _availableCapabilities[Capability.IsLoggedIn] = false;
+                        _availableCapabilities[Capability.Authorized] = false;
                         OnNotLoggedInNotification();
                     }
                     catch (HttpRequestException ex)
@@ -220,7 +220,7 @@ namespace OceanSync.DesktopApp.Models.Services
                     catch (OceanSyncMismatchOceanNext)
                     {
                         await SendFailedResponse(queueItem, command, "OceanSync version mismatch OceanNext version", null,
-                            returnCode: CommandResponseStatus.VERSION_MISMATCH.ToString());
+                            returnCode: CommandResponseStatus.OCEANSYNC_MISMATCH_OCEANNEXT.ToString());
                     }
                     catch (Exception ex)
                     {
@@ -242,17 +242,17 @@ namespace OceanSync.DesktopApp.Models.Services
             using var context = _syncDbContextFactory.CreateDbContext();
             // The Id is 0 when no row of that command type exists. The matching delete clause then
             // selects nothing, because there are no rows of that type.
-            var highestMessagesId = context.QueueItem.Where(x => x.Command == CommandType.GetMessages.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
-            var highestNewsId = context.QueueItem.Where(x => x.Command == CommandType.GetNews.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
-            var highestSyncId = context.QueueItem.Where(x => x.Command == CommandType.Synchronise.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
+            var highestMessagesId = context.QueueItem.Where(x => x.Command == CommandType.GETMESSAGES.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
+            var highestNewsId = context.QueueItem.Where(x => x.Command == CommandType.GETNEWS.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
+            var highestSyncId = context.QueueItem.Where(x => x.Command == CommandType.SYNCHRONISE.ToString()).OrderByDescending(x => x.Id).Select(x => x.Id).FirstOrDefault();
 
             // Only the newest GetMessages, GetNews and Synchronise request survives, so repeated
             // refresh requests run once.
             var stuffToDelete =
                 context.QueueItem.Where(x =>
-                    (x.Command == CommandType.GetMessages.ToString() && x.Id != highestMessagesId)
-                    || (x.Command == CommandType.GetNews.ToString() && x.Id != highestNewsId)
-                    || (x.Command == CommandType.Synchronise.ToString() && x.Id != highestSyncId));
+                    (x.Command == CommandType.GETMESSAGES.ToString() && x.Id != highestMessagesId)
+                    || (x.Command == CommandType.GETNEWS.ToString() && x.Id != highestNewsId)
+                    || (x.Command == CommandType.SYNCHRONISE.ToString() && x.Id != highestSyncId));
 
             context.QueueItem.RemoveRange(stuffToDelete);
             context.SaveChanges();
@@ -343,11 +343,11 @@ namespace OceanSync.DesktopApp.Models.Services
             // being counted.
             if (ex.StatusCode == null)
             {
-                _availableCapabilities[Capability.IsCloudReachable] = false;
+                _availableCapabilities[Capability.Internet] = false;
             }
             else if (ex.StatusCode == HttpStatusCode.Unauthorized)
             {
-                _availableCapabilities[Capability.IsLoggedIn] = false;
+                _availableCapabilities[Capability.Authorized] = false;
                 await SendFailedResponse(cr, sc, ex.Message, ex.StackTrace);
             }
             else if (ex.StatusCode == HttpStatusCode.Forbidden)
@@ -364,7 +364,7 @@ namespace OceanSync.DesktopApp.Models.Services
             }
             else if (ex.StatusCode == HttpStatusCode.ServiceUnavailable)
             {
-                _availableCapabilities[Capability.IsOceanCloudWebsiteReachable] = false;
+                _availableCapabilities[Capability.Cloud] = false;
                 await SendFailedResponse(cr, sc, ex.Message, ex.StackTrace);
             }
             else
@@ -401,7 +401,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
             _logger.LogDebug(
                 "SyncEngine(Sync Command) FAILED: {Command}",
-                command?.Command ?? CommandType.OceanResponseData);
+                command?.Command ?? CommandType.OCEANRESPONSEDATA);
         }
 
         private async Task<Dictionary<Capability, bool>> GetAvailableCapabilities()
@@ -410,10 +410,10 @@ namespace OceanSync.DesktopApp.Models.Services
             // and lowered by failures during the run.
             var returnDictionary = new Dictionary<Capability, bool>
             {
-                { Capability.IsCloudReachable, await _httpService.CheckInternetConnection() },
-                { Capability.IsOceanCloudWebsiteReachable, await _httpService.CheckOceanCloudConnection() },
-                { Capability.IsLoggedIn, _authService.IsLoggedIn() },
-                { Capability.DatabaseAvailable, true }
+                { Capability.Internet, await _httpService.CheckInternetConnection() },
+                { Capability.Cloud, await _httpService.CheckOceanCloudConnection() },
+                { Capability.Authorized, _authService.IsLoggedIn() },
+                { Capability.None, true }
             };
 
             return returnDictionary;
@@ -466,7 +466,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
                     _logger.LogWarning(
                         "SyncEngine(Sync Command) FAILED and removed from QueueItem: {Command}",
-                        command?.Command ?? CommandType.OceanResponseData);
+                        command?.Command ?? CommandType.OCEANRESPONSEDATA);
 
                     return;
                 }
@@ -485,7 +485,7 @@ namespace OceanSync.DesktopApp.Models.Services
             {
                 var responseItem = new OceanResponseItem()
                 {
-                    Command = command?.Command ?? CommandType.OceanResponseData,
+                    Command = command?.Command ?? CommandType.OCEANRESPONSEDATA,
                     CommandId = queueItem.CommandId,
                     SyncedAt = DateTime.UtcNow,
                     QueueDateTime = queueItem.DateTime,
@@ -523,7 +523,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
             _logger.LogDebug(
                 "SyncEngine(Sync Command) FAILED and removed from QueueItem: {Command}",
-                command?.Command ?? CommandType.OceanResponseData);
+                command?.Command ?? CommandType.OCEANRESPONSEDATA);
         }
 
         private string BuildReturnText(OceanQueueItem queueItem, string errorMessage, string exceptionStack)

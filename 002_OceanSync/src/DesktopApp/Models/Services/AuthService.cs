@@ -1,11 +1,11 @@
 using Newtonsoft.Json;
-using OceanSync.Exceptions;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Identity.Client;
 using Microsoft.Identity.Client.Desktop;
+using Microsoft.Identity.Client.Extensibility;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -18,7 +18,6 @@ using OceanSync.Models;
 using OceanSync.Models.Helpers;
 using OceanSync.DesktopApp.Exceptions;
 using OceanSync.DesktopApp.Helper;
-using OceanSync.DesktopApp.Model;
 using OceanSync.DesktopApp.Models.Services;
 using OceanSync.DesktopApp.Views;
 using OceanSync.DesktopApp.Models.Interfaces;
@@ -378,7 +377,8 @@ namespace OceanSync.DesktopApp.Models.Services
 
                     // Runs the reset policy as a separate interactive flow; its result is
                     // discarded, and the user has to sign in again afterwards.
-                    var authenticationPasswordResetResult = await _publicClientApplication.AcquireTokenInteractive(_scopes).WithPrompt(Prompt.SelectAccount).WithB2CAuthority(b2CAuthority).ExecuteAsync(_cancellationTokenSource.Token);
+                    var customWebUiSetup = new MelmeRioSignInCustomWebUi(_serviceProvider.GetService<MainWindow>());
+                    var authenticationPasswordResetResult = await _publicClientApplication.AcquireTokenInteractive(_scopes).WithPrompt(Prompt.SelectAccount).WithB2CAuthority(b2CAuthority).WithCustomWebUi(customWebUiSetup).ExecuteAsync(_cancellationTokenSource.Token);
                 }
                 catch (MsalServiceException ex)
                 {

@@ -40,16 +40,17 @@ namespace OceanSync.DesktopApp.Models.Services
 
             switch (args.ActionMessage)
             {
-                case NotificationActionMessage.TransferComplete:
-                case NotificationActionMessage.SortComplete:
-                case NotificationActionMessage.PackComplete:
-                case NotificationActionMessage.UnpackComplete:
-                case NotificationActionMessage.UnloadComplete:
-                case NotificationActionMessage.Save:
-                case NotificationActionMessage.Pause:
-                case NotificationActionMessage.Cancel:
-                case NotificationActionMessage.Error:
-                case NotificationActionMessage.Cleanup:
+                case NotificationActionMessage.SendMyBoxPullProgressEvent:
+                case NotificationActionMessage.SendMyBoxPushProgressEvent:
+                case NotificationActionMessage.SendMyBoxPushCompleteEvent:
+                case NotificationActionMessage.SendMyBoxDatabaseUpdateCompleteEvent:
+                case NotificationActionMessage.SendUserSingedInEvent:
+                case NotificationActionMessage.SendUserSignedOutEvent:
+                case NotificationActionMessage.SendMyBoxPushStoppedEvent:
+                case NotificationActionMessage.SendMyBoxPullStoppedEvent:
+                case NotificationActionMessage.SendMyBoxShareStoppedEvent:
+                case NotificationActionMessage.SendMyBoxPullCompleteEvent:
+                case NotificationActionMessage.SendMyBoxShareCompleteEvent:
 
                     // The listed messages must carry a BaseCommandEventDto in Parameter, or the
                     // cast throws; any other message is ignored.

@@ -216,7 +216,7 @@ namespace OceanSync.DesktopApp.Models.Services
                 if (_authService.IsLoggedInWithOceanNextUser())
                 {
                     RegistryHelper.WriteStringToOceanSyncRegistry("LastAuthCloudConnection", DateTime.UtcNow.ToString());
-                    _notificationService.SendMessage(NotificationActionMessage.CloudConnectionRestored);
+                    _notificationService.SendMessage(NotificationActionMessage.UpdateLastSyncTime);
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,4 @@
 using OceanSync.Core.Helper;
-using OceanSync.DesktopApp.Models.Data;
-using OceanSync.DesktopApp.Models.Entities;
 
 using System.Collections.Concurrent;
 using System.Threading;

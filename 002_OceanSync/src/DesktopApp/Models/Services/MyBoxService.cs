@@ -338,7 +338,7 @@ public class MyBoxService : IMyBoxService
                 correlationId, onlyModified);
             // This is checked before any entity of the page is written, so a not-allowed response
             // changes nothing in the queue.
-            if ((entitiesResponse.DeviceStatus == MyBoxDeviceStatus.NotActivated || entitiesResponse.SubscriptionStatus == MyBoxSubscriptionStatus.NullOrEmpty))
+            if ((entitiesResponse.DeviceStatus == MyBoxDeviceStatus.NotActivated || entitiesResponse.SubscriptionStatus == MyBoxSubscriptionStatus.SubscriptionNotActive))
                 throw new MyBoxNotAllowedException()
                 {
                     SubscriptionStatus = entitiesResponse.SubscriptionStatus,
@@ -391,7 +391,7 @@ public class MyBoxService : IMyBoxService
             // The first-startup resync runs silently.
             if (!onlyModified)
             {
-                _notificationService.SendMessage(NotificationActionMessage.MyBoxPullProgress, progressEvent);
+                _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPullProgressEvent, progressEvent);
             }
 
             // Further pages are requested with the manifest indices that were advanced while
@@ -452,10 +452,10 @@ public class MyBoxService : IMyBoxService
     private SyncManifest GetUsersSyncedAt(bool forcePullAll)
     {
         using var queueDbContext = _queueDbContextFactory.CreateDbContext();
-        var lastSynced = queueDbContext.SyncManifest.FirstOrDefault(x => x.EntityType == EntityType.TrustedUser);
+        var lastSynced = queueDbContext.SyncManifest.FirstOrDefault(x => x.EntityType == EntityType.TrustedUsers);
         if (lastSynced == null)
         {
-            lastSynced = queueDbContext.SyncManifest.Add(new SyncManifest { EntityType = EntityType.TrustedUser, SyncedIndex = int.MinValue }).Entity;
+            lastSynced = queueDbContext.SyncManifest.Add(new SyncManifest { EntityType = EntityType.TrustedUsers, SyncedIndex = int.MinValue }).Entity;
             queueDbContext.Entry(lastSynced).State = EntityState.Added;
             queueDbContext.SaveChanges();
         }
@@ -490,8 +490,8 @@ public class MyBoxService : IMyBoxService
         {
             return new MyBoxPushAllResponseData()
             {
-                SubscriptionStatus = MyBoxSubscriptionStatus.Undefined,
-                DeviceStatus = MyBoxDeviceStatus.Undefined,
+                SubscriptionStatus = MyBoxSubscriptionStatus.Unknown,
+                DeviceStatus = MyBoxDeviceStatus.Unknown,
             };
         }
         try
@@ -523,8 +523,8 @@ public class MyBoxService : IMyBoxService
                         if (i == entities.Count)
                             break;
                         takenEntities.Add(entities[i]);
-                        if (entities[i].EntityType == EntityType.Meas ||
-                            entities[i].EntityType == EntityType.SessionTemplateMeas ||
+                        if (entities[i].EntityType == EntityType.SessionMeas ||
+                            entities[i].EntityType == EntityType.SessionTemplate ||
                             entities[i].EntityType == EntityType.TubeLog ||
                             entities[i].EntityType == EntityType.Tube)
                         {
@@ -569,24 +569,24 @@ public class MyBoxService : IMyBoxService
                         }
                     }
                     Stopwatch sw2 = Stopwatch.StartNew();
-                    var response = await _repository.SyncMyBoxPushEntityAsync(requests, correlationId);
+                    var pushResponses = await _repository.SyncMyBoxPushEntityAsync(requests, correlationId);
                     // If the database was locked during the upload, the loop stops without marking
                     // this batch as pushed.
                     if (_mutexService.IsMutexOpen(MutexType.DatabaseLocked)) break;
-                    var subscriptionNotAllowed = response.Exists(x => x.SubscriptionStatus == MyBoxSubscriptionStatus.NullOrEmpty);
-                    var deviceNotAllowed = response.Exists(x => x.DeviceStatus == MyBoxDeviceStatus.NotActivated);
+                    var subscriptionNotAllowed = pushResponses.Exists(x => x.SubscriptionStatus == MyBoxSubscriptionStatus.SubscriptionNotActive);
+                    var deviceNotAllowed = pushResponses.Exists(x => x.DeviceStatus == MyBoxDeviceStatus.NotActivated);
                     // A single not-allowed item stops the whole push. The current batch is not
                     // marked, and the finally block still releases the semaphore.
                     if (subscriptionNotAllowed || deviceNotAllowed)
                     {
                         return new MyBoxPushAllResponseData()
                         {
-                            SubscriptionStatus = subscriptionNotAllowed ? MyBoxSubscriptionStatus.NullOrEmpty : MyBoxSubscriptionStatus.Normal,
-                            DeviceStatus = deviceNotAllowed ? MyBoxDeviceStatus.NotActivated : MyBoxDeviceStatus.Normal
+                            SubscriptionStatus = subscriptionNotAllowed ? MyBoxSubscriptionStatus.SubscriptionNotActive : MyBoxSubscriptionStatus.SubscriptionActive,
+                            DeviceStatus = deviceNotAllowed ? MyBoxDeviceStatus.NotActivated : MyBoxDeviceStatus.Activated
                         };
                     }
                     Stopwatch sw4 = Stopwatch.StartNew();
-                    await _entityStorage.TryMarkAsPushed(takenEntitiesDictionary, response);
+                    await _entityStorage.TryMarkAsPushed(takenEntitiesDictionary, pushResponses);
                     var progress = new MyBoxPushProgressEventDto
                     {
                         DateTime = DateTime.UtcNow,
@@ -596,7 +596,7 @@ public class MyBoxService : IMyBoxService
                         Percent = (double)i / (double)entities.Count * 100.0
                     };
 
-                    _notificationService.SendMessage(NotificationActionMessage.MyBoxPushProgress, progress);
+                    _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPushProgressEvent, progress);
                    
                 }
                 catch (Exception ex)
@@ -619,8 +619,8 @@ public class MyBoxService : IMyBoxService
         // after logged errors or a lock break.
         var response = new MyBoxPushAllResponseData()
         {
-            SubscriptionStatus = MyBoxSubscriptionStatus.Normal,
-            DeviceStatus = MyBoxDeviceStatus.Normal
+            SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
+            DeviceStatus = MyBoxDeviceStatus.Activated
         };
         _logger.LogInformation("Push all completed");
 
@@ -634,8 +634,8 @@ public class MyBoxService : IMyBoxService
         {
             return new MyBoxPushAllResponseData()
             {
-                SubscriptionStatus = MyBoxSubscriptionStatus.Undefined,
-                DeviceStatus = MyBoxDeviceStatus.Undefined
+                SubscriptionStatus = MyBoxSubscriptionStatus.Unknown,
+                DeviceStatus = MyBoxDeviceStatus.Unknown
             };
         }
         try
@@ -661,8 +661,8 @@ public class MyBoxService : IMyBoxService
                         if (i == entities.Count)
                             break;
                         takenEntities.Add(entities[i]);
-                        if (entities[i].EntityType == EntityType.Meas ||
-                            entities[i].EntityType == EntityType.SessionTemplateMeas ||
+                        if (entities[i].EntityType == EntityType.SessionMeas ||
+                            entities[i].EntityType == EntityType.SessionTemplate ||
                             entities[i].EntityType == EntityType.TubeLog ||
                             entities[i].EntityType == EntityType.Tube)
                         {
@@ -701,21 +701,21 @@ public class MyBoxService : IMyBoxService
                         }
                     }
                     Stopwatch sw2 = Stopwatch.StartNew();
-                    var response = await _repository.SyncMyBoxPushEntityAsync(requests, correlationId);
+                    var pushResponses = await _repository.SyncMyBoxPushEntityAsync(requests, correlationId);
                     Stopwatch sw3 = Stopwatch.StartNew();
                     if (_mutexService.IsMutexOpen(MutexType.DatabaseLocked)) break;
-                    var subscriptionNotAllowed = response.Exists(x => x.SubscriptionStatus == MyBoxSubscriptionStatus.NullOrEmpty);
+                    var subscriptionNotAllowed = pushResponses.Exists(x => x.SubscriptionStatus == MyBoxSubscriptionStatus.SubscriptionNotActive);
                     // Unlike PushAll, only the subscription status aborts here. The device status
                     // is read from the local activation state, not from the response.
                     if (subscriptionNotAllowed)
                     {
                         return new MyBoxPushAllResponseData()
                         {
-                            SubscriptionStatus = subscriptionNotAllowed ? MyBoxSubscriptionStatus.NullOrEmpty : MyBoxSubscriptionStatus.Normal,
-                            DeviceStatus = DeviceFingerprintHelper.DeviceIsActivated() ? MyBoxDeviceStatus.Normal : MyBoxDeviceStatus.NotActivated
+                            SubscriptionStatus = subscriptionNotAllowed ? MyBoxSubscriptionStatus.SubscriptionNotActive : MyBoxSubscriptionStatus.SubscriptionActive,
+                            DeviceStatus = DeviceFingerprintHelper.DeviceIsActivated() ? MyBoxDeviceStatus.Activated : MyBoxDeviceStatus.NotActivated
                         };
                     }
-                    await _entityStorage.TryMarkAsPushed(takenEntitiesDictionary, response);
+                    await _entityStorage.TryMarkAsPushed(takenEntitiesDictionary, pushResponses);
 
                     var progress = new MyBoxPushProgressEventDto
                     {
@@ -726,7 +726,7 @@ public class MyBoxService : IMyBoxService
                         Percent = (double)i / (double)entities.Count * 100.0
                     };
 
-                    _notificationService.SendMessage(NotificationActionMessage.MyBoxPushProgress, progress);
+                    _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPushProgressEvent, progress);
 
                 }
                 catch (Exception ex)
@@ -746,8 +746,8 @@ public class MyBoxService : IMyBoxService
 
         var response = new MyBoxPushAllResponseData()
         {
-            SubscriptionStatus = MyBoxSubscriptionStatus.Normal,
-            DeviceStatus = MyBoxDeviceStatus.Normal
+            SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
+            DeviceStatus = MyBoxDeviceStatus.Activated
         };
         _logger.LogInformation("Push all completed");
 
@@ -805,7 +805,7 @@ public class MyBoxService : IMyBoxService
                 DateTime = DateTime.UtcNow
             };
 
-            _notificationService.SendMessage(NotificationActionMessage.MyBoxDatabaseUpdated, dbUpdateCompleted);
+            _notificationService.SendMessage(NotificationActionMessage.SendMyBoxDatabaseUpdateCompleteEvent, dbUpdateCompleted);
         }
 
         return syncDatabaseRepsonse;
@@ -872,7 +872,7 @@ public class MyBoxService : IMyBoxService
                                 EntityType = shareEntity.EntityType,
                                 EntityId = (Guid?)shareEntity.EntityId,
                                 SharedWithUserEmail = userEmailForShare,
-                                MyBoxShareStatusCode = MyBoxShareStatusCode.NetworkIssue,
+                                MyBoxShareStatusCode = MyBoxShareStatusCode.EntityWithoutCloudID,
                                 SharedAt = DateTime.MinValue,
                                 SharedWithUserId = Guid.Empty
                             };
@@ -886,7 +886,7 @@ public class MyBoxService : IMyBoxService
                                 EntityType = entity.EntityType,
                                 EntityId = (Guid)entity.CloudID,
                                 SharedWithUserEmail = userEmailForShare,
-                                MyBoxShareStatusCode = MyBoxShareStatusCode.Forbidden,
+                                MyBoxShareStatusCode = MyBoxShareStatusCode.InvalidEmailExpression,
                                 SharedAt = DateTime.MinValue,
                                 SharedWithUserId = Guid.Empty
                             };
@@ -918,8 +918,8 @@ public class MyBoxService : IMyBoxService
             {
                 return new MyBoxShareEntityResponseData
                 {
-                    DeviceStatus = MyBoxDeviceStatus.Undefined,
-                    SubscriptionStatus = MyBoxSubscriptionStatus.Undefined,
+                    DeviceStatus = MyBoxDeviceStatus.Unknown,
+                    SubscriptionStatus = MyBoxSubscriptionStatus.Unknown,
                     SharedWithUsersStatus = responseShareList
                 }; 
             }
@@ -952,8 +952,8 @@ public class MyBoxService : IMyBoxService
                     SharedRowShareStatus = sharedStatus.MyBoxShareStatusCode,
                     SharedRowMessage = entitiesToShare.FirstOrDefault(x => x.EntityId == sharedStatus.EntityId)?.Message,
                     SharedRowComment = entitiesToShare.FirstOrDefault(x => x.EntityId == sharedStatus.EntityId)?.Comment,
-                    SharedRowEntityDeleted = !(sharedStatus.MyBoxShareStatusCode == MyBoxShareStatusCode.Pending 
-                    || sharedStatus.MyBoxShareStatusCode == MyBoxShareStatusCode.Trusted 
+                    SharedRowEntityDeleted = !(sharedStatus.MyBoxShareStatusCode == MyBoxShareStatusCode.Success 
+                    || sharedStatus.MyBoxShareStatusCode == MyBoxShareStatusCode.RequestSent 
                     || sharedStatus.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired)
                 };
 
@@ -965,13 +965,13 @@ public class MyBoxService : IMyBoxService
             // Only recipients with a cloud id and an accepted status become users. IsTrusted is
             // set only for Pending. Distinct compares the anonymous objects by value, so repeated
             // statuses for the same user collapse.
-            var trustedUsers = entityShareResponse.SharedWithUsersStatus.Where(x => x.SharedWithUserId != Guid.Empty && (x.MyBoxShareStatusCode == MyBoxShareStatusCode.Pending || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Trusted || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired))
+            var trustedUsers = entityShareResponse.SharedWithUsersStatus.Where(x => x.SharedWithUserId != Guid.Empty && (x.MyBoxShareStatusCode == MyBoxShareStatusCode.Success || x.MyBoxShareStatusCode == MyBoxShareStatusCode.RequestSent || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired))
                 .Select(x => new { x.SharedWithUserId, x.SharedWithUserEmail, x.MyBoxShareStatusCode}).Distinct()
                 .Select(x => new CloudUser
                 {
                     CloudUserId = x.SharedWithUserId.Value,
                     CloudUserEmail = x.SharedWithUserEmail,
-                    IsTrusted = x.MyBoxShareStatusCode == MyBoxShareStatusCode.Pending
+                    IsTrusted = x.MyBoxShareStatusCode == MyBoxShareStatusCode.Success
                 })                
                 .ToList();
             await WriteUsersToOceanNext(trustedUsers);
@@ -1061,7 +1061,7 @@ public class MyBoxService : IMyBoxService
                 if (shareResult != null)
                 {
                     // A Deleted status removes the local share row instead of updating it.
-                    if(share.SharedRowShareStatus == MyBoxShareStatusCode.Deleted)
+                    if(share.SharedRowShareStatus == MyBoxShareStatusCode.EntityUnshared)
                     {
                         nextDbContext.Remove(shareResult);
                         nextDbContext.Entry(shareResult).State = EntityState.Deleted;
@@ -1078,7 +1078,7 @@ public class MyBoxService : IMyBoxService
                 }
                 else if(share.SharedRowCloudUserID == currentUserId)
                 {
-                    if (share.SharedRowShareStatus != MyBoxShareStatusCode.Pending)
+                    if (share.SharedRowShareStatus != MyBoxShareStatusCode.Success)
                     {
                         var entities = new List<IEntity>();
                         switch (share.SharedRowTableCode)
@@ -1192,7 +1192,7 @@ public class MyBoxService : IMyBoxService
                     Operation = "Writing"
                 };
 
-                _notificationService.SendMessage(NotificationActionMessage.MyBoxPullProgress, progressEvent);
+                _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPullProgressEvent, progressEvent);
             }
         }
         return updatedEntries;
@@ -1239,7 +1239,7 @@ public class MyBoxService : IMyBoxService
             _logger.LogError(ex.Message, ex);
 
             // Failures are reported as Undefined instead of being thrown.
-            return new MyBoxDeviceActivationStatusResponseDto { DeviceStatus = MyBoxDeviceStatus.Undefined };
+            return new MyBoxDeviceActivationStatusResponseDto { DeviceStatus = MyBoxDeviceStatus.Unknown };
         }
     }
 

@@ -21,6 +21,12 @@ namespace OceanSync.DesktopApp.Models.Services
 
         public bool ShowWindow { get; }
 
+        public bool CloseOnNextMessage { get; }
+
+        public bool Closeable { get; }
+
+        public bool ShowIndeterminateProgressBar { get; }
+
         public Guid Id { get; }
 
         public NotificationItem(string title,
@@ -28,7 +34,10 @@ namespace OceanSync.DesktopApp.Models.Services
                                 string icon,
                                 Action notificationAction = null,
                                 bool isAlert = false, 
-                                bool showWindow = true)
+                                bool showWindow = true,
+                                bool closeOnNextMessage = false,
+                                bool closeable = true,
+                                bool showIndeterminateProgressBar = false)
         { 
             this.Title = title; 
             this.Description = description; 
@@ -36,6 +45,9 @@ namespace OceanSync.DesktopApp.Models.Services
             this.NotificationAction = notificationAction;
             this.IsAlert = isAlert; 
             this.ShowWindow = showWindow;
+            this.CloseOnNextMessage = closeOnNextMessage;
+            this.Closeable = closeable;
+            this.ShowIndeterminateProgressBar = showIndeterminateProgressBar;
             Id = Guid.NewGuid();
         }
 

@@ -125,7 +125,8 @@ namespace OceanSync.DesktopApp.Models.Services
             OnShowWindowRequested();
         }
 
-        public NotificationItem AddNotification(string title, string description, string icon, System.Action notificationAction = null, bool isAlert = false, bool showWindow = false, bool forceAdd = false)
+        public NotificationItem AddNotification(string title, string description, string icon, System.Action notificationAction = null, bool isAlert = false, bool showWindow = false, bool forceAdd = false,
+            bool closeOnNextMessage = false, bool closeable = true, bool showIndeterminateProgressBar = false)
         {
 
             // Duplicate check is by Title and Description only; icon, action and flags are
@@ -140,7 +141,14 @@ namespace OceanSync.DesktopApp.Models.Services
 
             // Passes showWindow explicitly, so the default here is false even though
             // NotificationItem defaults it to true.
-            var notificationItem = new NotificationItem(title, description, icon, notificationAction, isAlert, showWindow);
+            var notificationItem = new NotificationItem(title, description, icon, notificationAction, isAlert, showWindow,
+                closeOnNextMessage, closeable, showIndeterminateProgressBar);
+
+            // Items marked closeOnNextMessage go away when the next notification is added.
+            foreach (var itemToClose in _notificationItems.Values.Where(x => x.CloseOnNextMessage).ToList())
+            {
+                RemoveNotification(itemToClose);
+            }
 
             _notificationItems.Add(notificationItem.Id, notificationItem);
 

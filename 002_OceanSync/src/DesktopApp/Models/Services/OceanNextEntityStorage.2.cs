@@ -1,14 +1,9 @@
 using Caliburn.Micro;
-using OceanSync.DesktopApp.Properties;
 using OceanSync.Core.Data.MyBox;
 using Microsoft.EntityFrameworkCore;
 using Serilog;
-using OceanSync.DesktopApp.Stores;
 using OceanSync.DesktopApp.Models.Interfaces;
-using OceanSync.Core.Entities;
-using OceanSync.Core.Adapters;
 using System.Windows;
-using OceanSync.DesktopApp.Services;
 using Newtonsoft.Json;
 using System.Net.NetworkInformation;
 
@@ -137,5 +132,27 @@ public partial class OceanNextEntityStorage : IEntityStorage
         // Any entity type not listed above is treated as having no name clash, so the conflict is
         // handled without a name check.
         return false;
+    }
+
+    /// <summary>
+    /// True when another row of the same type has the same name under the same parent.
+    /// </summary>
+    private async Task<bool> NameExistsInSameFolder<T>(T entity) where T : class, IEntity
+    {
+        return entity switch
+        {
+            Dept e => await _oceanNextDbContext.Dept.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.FacilityId == e.FacilityId),
+            Generator e => await _oceanNextDbContext.Generator.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.RoomId == e.RoomId),
+            MeasFolder e => await _oceanNextDbContext.MeasFolder.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.RoomId == e.RoomId && x.ParentFolderId == e.ParentFolderId),
+            ReportTemplate e => await _oceanNextDbContext.ReportTemplate.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.FolderId == e.FolderId),
+            ReportTemplateFolder e => await _oceanNextDbContext.ReportTemplateFolder.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.ParentFolderId == e.ParentFolderId),
+            Room e => await _oceanNextDbContext.Room.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.DepartmentId == e.DepartmentId),
+            SessionMeas e => await _oceanNextDbContext.SessionMeas.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.RoomId == e.RoomId && x.FolderId == e.FolderId),
+            SessionTemplate e => await _oceanNextDbContext.SessionTemplate.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.FolderId == e.FolderId),
+            SessionTemplateFolder e => await _oceanNextDbContext.SessionTemplateFolder.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.ParentFolderId == e.ParentFolderId),
+            Tube e => await _oceanNextDbContext.Tube.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.GeneratorId == e.GeneratorId),
+            UserDefEquipment e => await _oceanNextDbContext.UserDefEquipment.AnyAsync(x => x.Id != e.Id && x.Name == e.Name && x.ParentId == e.ParentId),
+            _ => false
+        };
     }
 }

@@ -9,9 +9,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using OceanSync.Core.Data.MyBox;
 using OceanSync.Core.DTOs.OceanNext.Responses;
-using OceanSync.DesktopApp.Data;
 using OceanSync.DesktopApp.Helper;
-using OceanSync.DesktopApp.Models.Dtos;
 using OceanSync.DesktopApp.Models.Interfaces;
 
 namespace OceanSync.DesktopApp.Models.Services;
@@ -23,7 +21,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
     /// conflict the stored version is kept as a renamed copy with a new Id. Any failure rolls back,
     /// detaches the entity and rethrows.
     /// </summary>
-    public async Task<UpdatedEntity> SaveChanges<T>(T entity) where T : class, IEntity
+    public async Task<UpdatedEntity> WriteEntityAsync<T>(T entity) where T : class, IEntity
     {
         // The tracker is cleared so entities left from earlier calls cannot be saved with this
         // one.
@@ -86,7 +84,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 var i = 0;
                 remoteEntityAlternative.Name = GetConflictedEntityName(copyName, i);
 
-                while (await NameExistsInSameFolder(remoteEntityAlternative, entity))
+                while (await IsNameAlreadyExist(remoteEntityAlternative, entity))
                 {
                     i++;
                     remoteEntityAlternative.Name = GetConflictedEntityName(copyName, i);

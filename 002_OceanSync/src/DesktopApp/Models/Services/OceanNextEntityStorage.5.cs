@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
 using OceanSync.Core.Data.MyBox;
 using OceanSync.Core.Enums;
 using OceanSync.DesktopApp.Models.Interfaces;
@@ -71,14 +72,14 @@ public partial class OceanNextEntityStorage : IEntityStorage
             }
             if (currentRoom is not null && currentRoom.DepartmentId != Guid.Empty)
             {
-                Dept? dept = await GetEntityOrDefault(currentRoom.DepartmentId, EntityType.Department) as Dept;
+                Dept? dept = await GetEntityOrDefault(currentRoom.DepartmentId, EntityType.Dept) as Dept;
                 if (dept is not null)
                 {
                     entitiesAccross.Insert(0, dept);
                 }
                 if (dept is not null && dept.FacilityId != Guid.Empty)
                 {
-                    Facility? plant = await GetEntityOrDefault(dept.FacilityId, EntityType.Site) as Facility;
+                    Facility? plant = await GetEntityOrDefault(dept.FacilityId, EntityType.Facility) as Facility;
                     if (plant is not null)
                     {
                         entitiesAccross.Insert(0, plant);
@@ -155,5 +156,23 @@ public partial class OceanNextEntityStorage : IEntityStorage
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// Adds the entity, or overwrites the stored row with the same Id, and saves.
+    /// </summary>
+    private async Task AddOrUpdateEntityAsync<T>(T entity) where T : class, IEntity
+    {
+        var existing = await _oceanNextDbContext.Set<T>().FirstOrDefaultAsync(x => x.Id == entity.Id);
+        if (existing is null)
+        {
+            await _oceanNextDbContext.Set<T>().AddAsync(entity);
+        }
+        else
+        {
+            _oceanNextDbContext.Entry(existing).CurrentValues.SetValues(entity);
+        }
+
+        await _oceanNextDbContext.SaveChangesAsync();
     }
 }

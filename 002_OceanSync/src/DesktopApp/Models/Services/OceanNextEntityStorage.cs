@@ -13,8 +13,6 @@ using OceanSync.DesktopApp.Helper;
 using OceanSync.DesktopApp.Models.Helpers;
 using OceanSync.DesktopApp.Models.Interfaces;
 using OceanSync.Services.CloudClient;
-using OceanSync.Services.CloudClient.Extensions;
-using Serilog;
 using System.Collections.Concurrent;
 
 namespace OceanSync.DesktopApp.Models.Services;
@@ -90,7 +88,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
     {
         if (entityType == EntityType.SessionMeas)
         {
-            return await GetSessionMeasDependencies(entityId, entityType);
+            return await GetEntityAncestorChain(entityId, entityType);
         }
         if (entityType == EntityType.SessionTemplate)
         {
@@ -243,7 +241,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
             EntityType.SessionMeas => await _oceanNextDbContext.SessionMeas.FirstOrDefaultAsync(x => x.Id == entityId),
             EntityType.SessionTemplate => await _oceanNextDbContext.SessionTemplate.FirstOrDefaultAsync(x => x.Id == entityId),
             EntityType.MeasFolder => await _oceanNextDbContext.MeasFolder.FirstOrDefaultAsync(x => x.Id == entityId),
-            EntityType.Department => await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.Id == entityId),
+            EntityType.Dept => await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.Id == entityId),
             EntityType.Facility => await _oceanNextDbContext.Facility.FirstOrDefaultAsync(x => x.Id == entityId),
             EntityType.Room => await _oceanNextDbContext.Room.FirstOrDefaultAsync(x => x.Id == entityId),
             EntityType.Generator => await _oceanNextDbContext.Generator.FirstOrDefaultAsync(x => x.Id == entityId),

@@ -16,7 +16,6 @@ using OceanSync.DesktopApp.Models.EventArguments;
 using OceanSync.DesktopApp.Models.Helpers;
 using OceanSync.DesktopApp.Models.Interfaces;
 using OceanSync.DesktopApp.Models.SyncJobs;
-using OceanSync.DesktopApp.ViewModels;
 using OceanSync.Models.Interfaces;
 
 namespace OceanSync.DesktopApp.Models.Services
@@ -142,10 +141,10 @@ namespace OceanSync.DesktopApp.Models.Services
         {
             switch (args.ActionMessage)
             {
-                case NotificationActionMessage.MeteredModeChanged:
+                case NotificationActionMessage.PauseForMeteredNetworkChanged:
                     PauseSyncIfMetered();
                     break;
-                case NotificationActionMessage.EnergySaveModeChanged:
+                case NotificationActionMessage.PauseForBatterySaverModeChanged:
                     EnergySaverStatusChanged();
                     break;
             }
@@ -339,7 +338,7 @@ namespace OceanSync.DesktopApp.Models.Services
                 RegistryHelper.ReadIntFromOceanSyncRegistry("NotifyIfNotLoggedInToPrime") > 0,
                 false);
 
-            _notificationService.SendMessage(NotificationActionMessage.LoginRequired);
+            _notificationService.SendMessage(NotificationActionMessage.EnableSignIn);
         }
 
         private void SyncEngineOnSyncCompleted(object sender, EventArgs e)

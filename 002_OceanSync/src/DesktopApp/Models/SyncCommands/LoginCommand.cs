@@ -76,7 +76,7 @@ public class LoginCommand : BaseSyncCommand
             DateTime = DateTime.UtcNow
         };
         // Other listeners are notified only once the user id is known.
-        _notificationService.SendMessage(NotificationActionMessage.ReceiveOceanNextUserLogin, receiveLoginDto);
+        _notificationService.SendMessage(NotificationActionMessage.SendUserSingedInEvent, receiveLoginDto);
 
         return Newtonsoft.Json.JsonConvert.SerializeObject(responseData);
     }

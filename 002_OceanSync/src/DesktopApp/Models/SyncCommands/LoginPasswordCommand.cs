@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using OceanSync.Core.DTOs.OceanNext.Events;
 using OceanSync.Core.DTOs.OceanSync;
 using OceanSync.Core.Enums;
-using OceanSync.Core.Models;
 using OceanSync.DesktopApp.Exceptions;
 using OceanSync.DesktopApp.Models.Interfaces;
 using OceanSync.Models.Helpers;
@@ -86,7 +85,7 @@ namespace OceanSync.DesktopApp.Models.SyncCommands
             var loginEvent = new LoginEventDto { UserId = sucessResponse.UserId, DateTime = DateTime.UtcNow };
 
             // Sent only after a user id is known, so listeners never see a login without one.
-            _notificationService.SendMessage(NotificationActionMessage.LoggedIn, loginEvent);
+            _notificationService.SendMessage(NotificationActionMessage.SendUserSingedInEvent, loginEvent);
 
             return JsonConvert.SerializeObject(sucessResponse);
         }

@@ -36,7 +36,7 @@ namespace OceanSync.DesktopApp.Models.SyncCommands
             // finished.
             var logoutEvent = new LogoutEventDto { DateTime = System.DateTime.UtcNow };
 
-            _notificationService.SendMessage(NotificationActionMessage.LoggedOut, logoutEvent);
+            _notificationService.SendMessage(NotificationActionMessage.SendUserSignedOutEvent, logoutEvent);
 
             return string.Empty;
         }

@@ -111,7 +111,7 @@ namespace OceanSync.DesktopApp.Models.SyncCommands
     public class MyBoxDeviceActivationResponseData
     {
         public MyBoxDeviceStatus DeviceStatus { get; set; } = MyBoxDeviceStatus.NotActivated;
-        public MyBoxSubscriptionStatus SubscriptionStatus { get; set; } = MyBoxSubscriptionStatus.NotActive;
+        public MyBoxSubscriptionStatus SubscriptionStatus { get; set; } = MyBoxSubscriptionStatus.SubscriptionNotActive;
         public DateTime FirstSync { get; set; }
         public DateTime LastSync { get; set; }
         public DateTime FirstPush { get; set; }

@@ -103,11 +103,11 @@ public class MyBoxPullAllCommand : BaseSyncCommand
                 // gives AppDeviceActive with AppSubscriptionExpired.
                 var responseData = new MyBoxPullAllResponseData
                 {
-                    DeviceStatus = deviceActivated ? MyBoxDeviceStatus.AppDeviceActive : MyBoxDeviceStatus.AppDeviceNotValid,
-                    SubscriptionStatus = hasSubscription ? MyBoxSubscriptionStatus.AppSubscriptionValid : MyBoxSubscriptionStatus.AppSubscriptionExpired
+                    DeviceStatus = deviceActivated ? MyBoxDeviceStatus.Activated : MyBoxDeviceStatus.NotActivated,
+                    SubscriptionStatus = hasSubscription ? MyBoxSubscriptionStatus.SubscriptionActive : MyBoxSubscriptionStatus.SubscriptionNotActive
                 };
                 _notificationService.SendMessage(
-                    NotificationActionMessage.MyBoxPullComplete,
+                    NotificationActionMessage.SendMyBoxPullCompleteEvent,
                     new MyBoxPullCompleteEventDto
                     {
                         DateTime = DateTime.UtcNow,
@@ -146,7 +146,7 @@ public class MyBoxPullAllCommand : BaseSyncCommand
                     CommandId = InternalCommand ? Guid.Empty : CommandId
                 };
                 _notificationService.SendMessage(
-                    NotificationActionMessage.MyBoxPullComplete,
+                    NotificationActionMessage.SendMyBoxPullCompleteEvent,
                     notAllowedEvent
                 );
 
@@ -165,20 +165,20 @@ public class MyBoxPullAllCommand : BaseSyncCommand
 
             var responseDataSuccess = new MyBoxPullAllResponseData
             {
-                DeviceStatus = MyBoxDeviceStatus.AppDeviceActive,
-                SubscriptionStatus = MyBoxSubscriptionStatus.AppSubscriptionValid,
+                DeviceStatus = MyBoxDeviceStatus.Activated,
+                SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
                 UpdatedEntities = subscriptionDatabaseUpdatedResponse.UpdatedEntities
             };
             var successEvent = new MyBoxPullCompleteEventDto
             {
                 DateTime = DateTime.UtcNow,
-                DeviceStatus = MyBoxDeviceStatus.AppDeviceActive,
-                SubscriptionStatus = MyBoxSubscriptionStatus.AppSubscriptionValid,
+                DeviceStatus = MyBoxDeviceStatus.Activated,
+                SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
                 UpdatedEntities = subscriptionDatabaseUpdatedResponse.UpdatedEntities,
                 CommandId = InternalCommand ? Guid.Empty : CommandId
             };
             _notificationService.SendMessage(
-                NotificationActionMessage.MyBoxPullComplete,
+                NotificationActionMessage.SendMyBoxPullCompleteEvent,
                 successEvent
             );
 

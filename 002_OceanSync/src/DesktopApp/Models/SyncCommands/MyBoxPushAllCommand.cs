@@ -100,11 +100,11 @@ public class MyBoxPushAllCommand : BaseSyncCommand
                 // serialized along with both statuses.
                 var responseData = new MyBoxPullAllResponseData
                 {
-                    DeviceStatus = deviceActivated ? MyBoxDeviceStatus.AppDeviceActive : MyBoxDeviceStatus.AppDeviceNotValid,
-                    SubscriptionStatus = hasSubscription ? MyBoxSubscriptionStatus.AppSubscriptionValid : MyBoxSubscriptionStatus.AppSubscriptionExpired
+                    DeviceStatus = deviceActivated ? MyBoxDeviceStatus.Activated : MyBoxDeviceStatus.NotActivated,
+                    SubscriptionStatus = hasSubscription ? MyBoxSubscriptionStatus.SubscriptionActive : MyBoxSubscriptionStatus.SubscriptionNotActive
                 };
                 _notificationService.SendMessage(
-                    NotificationActionMessage.MyBoxPushComplete,
+                    NotificationActionMessage.SendMyBoxPushCompleteEvent,
                     new MyBoxPushCompleteEventDto
                     {
                         DateTime = DateTime.UtcNow,
@@ -122,7 +122,7 @@ public class MyBoxPushAllCommand : BaseSyncCommand
 
             var responseDataSuccess = new MyBoxPushAllResponseData
             {
-                DeviceStatus = MyBoxDeviceStatus.AppDeviceActive,
+                DeviceStatus = MyBoxDeviceStatus.Activated,
                 SubscriptionStatus = result.SubscriptionStatus,
             };
             var successEvent = new MyBoxPushCompleteEventDto
@@ -131,7 +131,7 @@ public class MyBoxPushAllCommand : BaseSyncCommand
                 CommandId = InternalCommand ? Guid.Empty : CommandId
             };
             _notificationService.SendMessage(
-                NotificationActionMessage.MyBoxPushComplete,
+                NotificationActionMessage.SendMyBoxPushCompleteEvent,
                 successEvent
             );
 

@@ -16,7 +16,6 @@ using Core.Data.Entities;
 using Core.DTOs.OceanNext.Events;
 using Core.Data;
 using Microsoft.EntityFrameworkCore;
-using Core.Events.Handlers;
 using Core.Helper;
 using Exceptions;
 using Helper;
@@ -114,8 +113,8 @@ public class MyBoxShareEntityCommand : BaseSyncCommand
                 // MyBoxShareEntityResponseData; only its two status fields are set here.
                 var response = new MyBoxPullAllResponseData();
                 response.DeviceStatus = deviceIsActivated ? MyBoxDeviceStatus.Activated : MyBoxDeviceStatus.NotActivated;
-                response.SubscriptionStatus = hasMyBoxSubscription ? MyBoxSubscriptionStatus.Active : MyBoxSubscriptionStatus.Inactive;
-                _notificationService.SendMessage(NotificationActionMessage.MyBoxShareCompleted, new MyBoxShareCompleteEventDto { DateTime = DateTime.UtcNow });
+                response.SubscriptionStatus = hasMyBoxSubscription ? MyBoxSubscriptionStatus.SubscriptionActive : MyBoxSubscriptionStatus.SubscriptionNotActive;
+                _notificationService.SendMessage(NotificationActionMessage.SendMyBoxShareCompleteEvent, new MyBoxShareCompleteEventDto { DateTime = DateTime.UtcNow });
                 return JsonConvert.SerializeObject(response);
             }
 
@@ -134,11 +133,11 @@ public class MyBoxShareEntityCommand : BaseSyncCommand
             // Both checks passed above, so the statuses are set here instead of trusting the
             // service response.
             resp.DeviceStatus = MyBoxDeviceStatus.Activated;
-            resp.SubscriptionStatus = MyBoxSubscriptionStatus.Active;
+            resp.SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive;
 
             var evt = new MyBoxShareCompleteEventDto { DateTime = DateTime.UtcNow, };
 
-            _notificationService.SendMessage(NotificationActionMessage.MyBoxShareCompleted, evt);
+            _notificationService.SendMessage(NotificationActionMessage.SendMyBoxShareCompleteEvent, evt);
 
             return JsonConvert.SerializeObject(resp);
         }

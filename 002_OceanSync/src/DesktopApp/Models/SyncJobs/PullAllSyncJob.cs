@@ -38,7 +38,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
                 DateTime = DateTime.UtcNow,
                 ForcePullAll = false
             };
-            var request = dto.ToCommandRequest(CommandType.MyBoxPullAll);
+            var request = dto.ToCommandRequest(CommandType.MYBOXPULLALL);
             // Routed through the command handler so it runs like any other queued command.
             await _commandHandler.HandleCommandRequest(request, true);
         }

@@ -38,7 +38,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
                 CommandId = Guid.NewGuid(),
                 DateTime = DateTime.UtcNow,
             };
-            var request = dto.ToCommandRequest(CommandType.MyBoxPushAll);
+            var request = dto.ToCommandRequest(CommandType.MYBOXPUSHALL);
             await _commandHandler.HandleCommandRequest(request, true);
         }
     }

@@ -33,7 +33,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
         }
         public async Task DoSyncJob(string correlationId)
         {
-            var lastSynced = _localStorage.GetLastSyncCacheManifest(CommandType.PushTelemetricsData);
+            var lastSynced = _localStorage.GetLastSyncCacheManifest(CommandType.PUSHTELEMETRICSDATA);
             // Hours since the last completed upload; for example a last sync 30 hours ago gives
             // 30, which passes the 24-hour check.
             var lastSyncedHours = (DateTime.UtcNow - lastSynced).TotalHours;
@@ -84,7 +84,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
                 }
                 // Only reached when every batch ran without throwing; an exception leaves the
                 // timestamp unchanged, so the next run tries again.
-                _localStorage.UpdateLastSyncCacheManifest(CommandType.PushTelemetricsData, DateTime.UtcNow);
+                _localStorage.UpdateLastSyncCacheManifest(CommandType.PUSHTELEMETRICSDATA, DateTime.UtcNow);
             }
             catch (Exception ex)
             {
