@@ -374,6 +374,13 @@ namespace OceanSync.DesktopApp
 
         private void OnStartup(object sender, StartupEventArgs s)
         {
+            // The program's own databases are created or brought up to date before the command
+            // server and the sync loop use them.
+            using (var syncDbContext = _serviceProvider.GetService<ICustomDbContextFactory<SyncDbContext>>().CreateDbContext())
+                syncDbContext.Database.Migrate();
+            using (var queueDbContext = _serviceProvider.GetService<ICustomDbContextFactory<OceanNextQueueDbContext>>().CreateDbContext())
+                queueDbContext.Database.Migrate();
+
             var window = _serviceProvider.GetService<MainWindow>();
             var context = _serviceProvider.GetService<MainViewModel>();
         

@@ -90,14 +90,15 @@ public class SettingsViewModel : DependencyObject
         // Windows autostart
         StartSyncAfterSignInToWindows = RegistryHelper.ReadIntFromOceanSyncRegistry("StartSyncAfterSignInToWindows") > 0;
 
-        // Sync-time
-        var lastSyncDateTime = DateTime.Parse(RegistryHelper.ReadStringFromOceanSyncRegistry("LastAuthCloudConnection"));
-        // convert from universal time to local time
-        lastSyncDateTime = lastSyncDateTime.ToLocalTime();
+        // Sync-time; nothing is stored before the first authenticated cloud connection, and the
+        // string is stored already formatted in the current culture.
+        if (DateTime.TryParse(RegistryHelper.ReadStringFromOceanSyncRegistry("LastAuthCloudConnection"), out var lastSyncDateTime))
+        {
+            // convert from universal time to local time
+            lastSyncDateTime = lastSyncDateTime.ToLocalTime();
 
-        // DateTime.Parse throws on a missing or unparsable "LastAuthCloudConnection" value, which
-        // aborts construction; the string is stored already formatted in the current culture.
-        LastSyncDateTime = lastSyncDateTime.ToString();     // always store a local time
+            LastSyncDateTime = lastSyncDateTime.ToString();     // always store a local time
+        }
     }
 
     /// <summary>
@@ -302,11 +303,11 @@ public class SettingsViewModel : DependencyObject
         }
         set
         {
-            // Compared against the dependency property; re-entry from the callback finds them
-            // equal and stops, so the message is sent once per change.
-            if (value != (bool)GetValue(PauseForBatterySaverModeProperty))
+            // Compared against the stored setting, because a change made in the window has already
+            // set the dependency property; the message is sent once per change.
+            Application.Current.Dispatcher.Invoke(() => { SetValue(PauseForBatterySaverModeProperty, value); });
+            if (value != RegistryHelper.ReadIntFromOceanSyncRegistry("PauseForBatterySaverMode") > 0)
             {
-                Application.Current.Dispatcher.Invoke(() => { SetValue(PauseForBatterySaverModeProperty, value); });
                 RegistryHelper.WriteIntToOceanSyncRegistry("PauseForBatterySaverMode", Convert.ToInt32(value));
 
                 _notificationService.SendMessage(NotificationActionMessage.PauseForBatterySaverModeChanged);
@@ -334,9 +335,9 @@ public class SettingsViewModel : DependencyObject
         }
         set
         {
-            if (value != (bool)GetValue(PauseForMeteredNetworkProperty))
+            Application.Current.Dispatcher.Invoke(() => { SetValue(PauseForMeteredNetworkProperty, value); });
+            if (value != RegistryHelper.ReadIntFromOceanSyncRegistry("PauseForMeteredNetwork") > 0)
             {
-                Application.Current.Dispatcher.Invoke(() => { SetValue(PauseForMeteredNetworkProperty, value); });
                 RegistryHelper.WriteIntToOceanSyncRegistry("PauseForMeteredNetwork", Convert.ToInt32(value));
 
                 _notificationService.SendMessage(NotificationActionMessage.PauseForMeteredNetworkChanged);

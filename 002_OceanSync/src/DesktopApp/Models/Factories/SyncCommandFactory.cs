@@ -148,9 +148,7 @@ public class SyncCommandFactory
             {
                 var response = item.ToCommandResponse<GetCommandStatusResponseDto>();
                 var data = JsonConvert.DeserializeObject<GetCommandStatusResponseData>(item.CommandResponseData);
-                // This line dereferences data without a null check, so a null payload throws here
-                // even though the following lines use null-conditional access.
-                response.RequestedCommandId = data.RequestedCommandId;
+                response.RequestedCommandId = data?.RequestedCommandId ?? Guid.Empty;
                 response.Response = data?.Response;
                 response.Status = data?.Status;
                 return response;
@@ -362,25 +360,31 @@ public class SyncCommandFactory
             {
                 var response = item.ToCommandResponse<SubscriptionDetailsResponseDto>();
                 var data = JsonConvert.DeserializeObject<SubscriptionDetailsResponseDto>(item.CommandResponseData);
-                // Unlike most cases, the payload is dereferenced without a null check, so an empty
-                // or null reply throws NullReferenceException here.
-                response.SubscriptionId = data.SubscriptionId;
-                response.ProviderUserId = data.ProviderUserId;
-                response.ProviderPlanId = data.ProviderPlanId;
-                response.ProviderSubscriptionId = data.ProviderSubscriptionId;
-                response.CreatedTime = data.CreatedTime;
-                response.UpdateTime = data.UpdateTime;
-                response.EventType = data.EventType;
-                response.Status = data.Status;
-                response.StartTime = data.StartTime;
-                response.SubscriptionType = data.SubscriptionType;
-                response.NextBillingTime = data.NextBillingTime;
-                response.SubscriptionTenureType = data.SubscriptionTenureType;
-                response.SubscriptionProvider = data.SubscriptionProvider;
-                response.SubscriptionErrorCode = data.SubscriptionErrorCode;
-                response.ErrorMessage = data.ErrorMessage;
+                // A failed command has no payload ("null"); its response still goes out.
+                if (data != null)
+                {
+                    response.SubscriptionId = data.SubscriptionId;
+                    response.ProviderUserId = data.ProviderUserId;
+                    response.ProviderPlanId = data.ProviderPlanId;
+                    response.ProviderSubscriptionId = data.ProviderSubscriptionId;
+                    response.CreatedTime = data.CreatedTime;
+                    response.UpdateTime = data.UpdateTime;
+                    response.EventType = data.EventType;
+                    response.Status = data.Status;
+                    response.StartTime = data.StartTime;
+                    response.SubscriptionType = data.SubscriptionType;
+                    response.NextBillingTime = data.NextBillingTime;
+                    response.SubscriptionTenureType = data.SubscriptionTenureType;
+                    response.SubscriptionProvider = data.SubscriptionProvider;
+                    response.SubscriptionErrorCode = data.SubscriptionErrorCode;
+                    response.ErrorMessage = data.ErrorMessage;
+                }
                 return response;
             }
+            case CommandType.OCEANRESPONSEDATA:
+                // A queue item that could not be read as a command is answered with the common
+                // fields only.
+                return item.ToCommandResponse<BaseCommandResponseDto>();
             default:
                 throw LogNotImplemented(item.Command);
         }

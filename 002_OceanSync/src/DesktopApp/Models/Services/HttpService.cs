@@ -217,6 +217,7 @@ namespace OceanSync.DesktopApp.Models.Services
                 {
                     RegistryHelper.WriteStringToOceanSyncRegistry("LastAuthCloudConnection", DateTime.UtcNow.ToString());
                     _notificationService.SendMessage(NotificationActionMessage.UpdateLastSyncTime);
+                    _notificationService.SendMessage(NotificationActionMessage.EnableSignIn);
                 }
             }
             catch (Exception ex)

@@ -158,6 +158,9 @@ namespace OceanSync.DesktopApp.Models.Services
 
             UpdateAlerts();
 
+            if (notificationItem.ShowWindow)
+                ShowWindow();
+
             return notificationItem;
 
         }

@@ -110,6 +110,7 @@ namespace OceanSync.DesktopApp.Models.Services
         {
             if (_signInInfo != null)
                 _notificationService.RemoveNotification(_signInInfo);
+            _notificationService.SendMessage(NotificationActionMessage.DisableSignIn);
         }
 
         private void EnergySaverStatusChanged()

@@ -1,0 +1,106 @@
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using OceanSync.Core.Data;
+using OceanSync.Core.Data.DbContextFactory;
+using OceanSync.Core.Helper;
+
+namespace OceanSync.Tests;
+
+// Keeps the program's app-data folders in one temporary folder and puts there the certificate that
+// CertificateHandler loads, as the program's first start would have made it.
+public static class TestFolders
+{
+	private static readonly object Gate = new();
+	private static bool _ready;
+
+	public static string Root { get; } = Path.Combine(Path.GetTempPath(), $"oceansync-tests-{Environment.ProcessId}");
+
+	public static void Use()
+	{
+		lock (Gate)
+		{
+			if (_ready)
+				return;
+			AppDataFolderHelper.FolderHelper = new TempFolderHelper();
+			using var rsa = RSA.Create(2048);
+			var request = new CertificateRequest("CN=oceansynccert", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+			using var cert = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
+			File.WriteAllBytes(Path.Combine(AppDataFolderHelper.GetOceanSharedFolder(), "oceansynccert.pfx"), cert.Export(X509ContentType.Pfx, "<certificate-password>"));
+			_ready = true;
+		}
+	}
+
+	private class TempFolderHelper : IAppDataFolderHelper
+	{
+		public string GetAppDataFolderPath(string path)
+		{
+			var folder = Path.Combine(Root, path.Replace('\\', Path.DirectorySeparatorChar));
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+	}
+}
+
+// A migrated SyncDbContext on a new SQLite file.
+public sealed class TestSyncDb : IDisposable
+{
+	private readonly string _path = Path.Combine(Path.GetTempPath(), $"sync-{Guid.NewGuid():N}.db");
+
+	public TestSyncDb()
+	{
+		Options = new DbContextOptionsBuilder<SyncDbContext>().UseSqlite($"Data Source={_path}").Options;
+		using var db = Create();
+		db.Database.Migrate();
+	}
+
+	public DbContextOptions<SyncDbContext> Options { get; }
+
+	public SyncDbContext Create() => new(Options);
+
+	public ICustomDbContextFactory<SyncDbContext> Factory => new SyncDbContextFactory(Options);
+
+	public void Dispose()
+	{
+		SqliteConnection.ClearAllPools();
+		File.Delete(_path);
+	}
+}
+
+// Stands in for an interface of the program: each call is recorded, and answers the result set
+// for its method name or the default of its return type.
+public class Fake<T> : DispatchProxy where T : class
+{
+	public List<(string Method, object[] Args)> Calls { get; } = new();
+	public Dictionary<string, Func<object[], object>> Results { get; } = new();
+
+	public T Object => (T)(object)this;
+
+	public static Fake<T> Create() => (Fake<T>)(object)DispatchProxy.Create<T, Fake<T>>();
+
+	public Fake<T> Returns(string method, Func<object[], object> result)
+	{
+		Results[method] = result;
+		return this;
+	}
+
+	protected override object Invoke(MethodInfo targetMethod, object[] args)
+	{
+		lock (Calls)
+			Calls.Add((targetMethod.Name, args));
+		var returnType = targetMethod.ReturnType;
+		var result = Results.TryGetValue(targetMethod.Name, out var answer) ? answer(args) : null;
+		if (returnType == typeof(Task))
+			return Task.CompletedTask;
+		if (returnType.IsGenericType && returnType.GetGenericTypeDefinition() == typeof(Task<>))
+		{
+			var value = result ?? Default(returnType.GetGenericArguments()[0]);
+			return typeof(Task).GetMethod(nameof(Task.FromResult))!.MakeGenericMethod(returnType.GetGenericArguments()[0]).Invoke(null, new[] { value });
+		}
+		return result ?? Default(returnType);
+	}
+
+	private static object Default(Type type) => type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+}
