@@ -6,12 +6,12 @@ public static class WindowHelper
 {
     /// <summary>
     /// True when a window of type T (with the given name, if one is given) is open and visible;
-    /// hidden windows do not count.
+    /// hidden windows do not count. T has no Window constraint, so this class loads without WPF.
     /// </summary>
-    public static bool IsWindowOpen<T>(string name = "") where T : Window
+    public static bool IsWindowOpen<T>(string name = "")
     {
-        return Application.Current.Windows.OfType<T>()
-            .Any(w => w.IsVisible && (string.IsNullOrEmpty(name) || w.Name.Equals(name)));
+        return Application.Current.Windows.OfType<Window>()
+            .Any(w => w is T && w.IsVisible && (string.IsNullOrEmpty(name) || w.Name.Equals(name)));
     }
 
     /// <summary>
