@@ -29,7 +29,6 @@ namespace OceanSync.DesktopApp.Views
             {
                 if (!WindowHelper.IsWindowOpen<MainWindow>())
                 {
-                    var taskbarIcon = (TaskbarIcon)FindResource("TrayIcon");
                     if (TaskbarHelper.Position == TaskbarPosition.Bottom)
                     {
                         // Example with the taskbar at the bottom, the popup point at (1800, 1040)
