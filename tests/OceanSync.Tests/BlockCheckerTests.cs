@@ -1,4 +1,3 @@
-using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.MyBox;
@@ -10,20 +9,18 @@ namespace OceanSync.Tests;
 // parents are kept too.
 public class BlockCheckerTests : IDisposable
 {
-	private readonly string _path = Path.Combine(Path.GetTempPath(), $"next-{Guid.NewGuid():N}.db");
+	private readonly TestDb<OceanNextDbContext> _testDb = new(migrate: false);
 	private readonly OceanNextDbContext _db;
 
 	public BlockCheckerTests()
 	{
-		_db = new OceanNextDbContext(new DbContextOptionsBuilder<OceanNextDbContext>().UseSqlite($"Data Source={_path}").Options);
-		_db.Database.EnsureCreated();
+		_db = _testDb.Create();
 	}
 
 	public void Dispose()
 	{
 		_db.Dispose();
-		SqliteConnection.ClearAllPools();
-		File.Delete(_path);
+		_testDb.Dispose();
 	}
 
 	private static Guid[] G(int count) => Enumerable.Range(0, count).Select(_ => Guid.NewGuid()).ToArray();

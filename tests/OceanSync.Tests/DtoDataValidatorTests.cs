@@ -1,5 +1,3 @@
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using OceanSync.Core.Model;
 
 namespace OceanSync.Tests;
@@ -9,11 +7,9 @@ public class DtoDataValidatorTests
 	[Fact]
 	public void SignedBody_ValidatesOnlyUnchanged()
 	{
-		// same kind of certificate as CertificateHandler.BuildSelfSignedServerCertificate (its FriendlyName throws on Linux)
-		using var rsa = RSA.Create(2048);
-		var request = new CertificateRequest("CN=OceanSyncTest", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-		using var created = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
-		using var cert = X509CertificateLoader.LoadPkcs12(created.Export(X509ContentType.Pfx, "pw"), "pw", X509KeyStorageFlags.UserKeySet);
+		// the certificate with its private key, as CertificateHandler loads it from the program's .pfx
+		TestFolders.Use();
+		var cert = CertificateHandler.GetCert();
 
 		const string body = "{\"CommandId\":\"0a1b\",\"ReturnCode\":\"OK+/=\"}";
 		var signature = DtoDataValidator.SignStringData(cert, body);

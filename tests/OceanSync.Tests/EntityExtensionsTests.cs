@@ -1,4 +1,3 @@
-using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.MyBox;
@@ -10,7 +9,7 @@ namespace OceanSync.Tests;
 
 public class EntityExtensionsTests : IDisposable
 {
-	private readonly string _path = Path.Combine(Path.GetTempPath(), $"next-{Guid.NewGuid():N}.db");
+	private readonly TestDb<OceanNextDbContext> _testDb = new(migrate: false);
 	private readonly DbContextOptions<OceanNextDbContext> _options;
 	private readonly Guid _userId = Guid.NewGuid();
 	// local rows (Id) and their cloud ids (CloudID): dept, unsynced dept, room, folder, session, template
@@ -22,9 +21,8 @@ public class EntityExtensionsTests : IDisposable
 
 	public EntityExtensionsTests()
 	{
-		_options = new DbContextOptionsBuilder<OceanNextDbContext>().UseSqlite($"Data Source={_path}").Options;
+		_options = _testDb.Options;
 		using var db = new OceanNextDbContext(_options);
-		db.Database.EnsureCreated();
 		db.VirtualFolder.Add(new VirtualFolder { Id = VirtualFolders.SharedWithMeFolder, Descr = "shared" });
 		db.Dept.Add(new Dept { Id = _deptId, CloudID = _deptCloudId });
 		db.Dept.Add(new Dept { Id = _unsyncedDeptId });
@@ -37,8 +35,7 @@ public class EntityExtensionsTests : IDisposable
 
 	public void Dispose()
 	{
-		SqliteConnection.ClearAllPools();
-		File.Delete(_path);
+		_testDb.Dispose();
 	}
 
 	[Fact]

@@ -44,29 +44,37 @@ public static class TestFolders
 	}
 }
 
-// A migrated SyncDbContext on a new SQLite file.
-public sealed class TestSyncDb : IDisposable
+// A context on a new SQLite file: migrated, or (for the companion's database, which has no
+// migrations) created from the model.
+public class TestDb<TContext> : IDisposable where TContext : DbContext
 {
-	private readonly string _path = Path.Combine(Path.GetTempPath(), $"sync-{Guid.NewGuid():N}.db");
+	private readonly string _path = Path.Combine(Path.GetTempPath(), $"{typeof(TContext).Name}-{Guid.NewGuid():N}.db");
 
-	public TestSyncDb()
+	public TestDb(bool migrate = true)
 	{
-		Options = new DbContextOptionsBuilder<SyncDbContext>().UseSqlite($"Data Source={_path}").Options;
+		Options = new DbContextOptionsBuilder<TContext>().UseSqlite($"Data Source={_path}").Options;
 		using var db = Create();
-		db.Database.Migrate();
+		if (migrate)
+			db.Database.Migrate();
+		else
+			db.Database.EnsureCreated();
 	}
 
-	public DbContextOptions<SyncDbContext> Options { get; }
+	public DbContextOptions<TContext> Options { get; }
 
-	public SyncDbContext Create() => new(Options);
-
-	public ICustomDbContextFactory<SyncDbContext> Factory => new SyncDbContextFactory(Options);
+	public TContext Create() => (TContext)Activator.CreateInstance(typeof(TContext), Options);
 
 	public void Dispose()
 	{
 		SqliteConnection.ClearAllPools();
 		File.Delete(_path);
 	}
+}
+
+// A migrated SyncDbContext on a new SQLite file.
+public sealed class TestSyncDb : TestDb<SyncDbContext>
+{
+	public ICustomDbContextFactory<SyncDbContext> Factory => new SyncDbContextFactory(Options);
 }
 
 // Stands in for an interface of the program: each call is recorded, and answers the result set
