@@ -58,6 +58,24 @@ public class SyncEngineTests
 		Assert.Equal((CommandType.OCEANRESPONSEDATA, commandId), (completed.Command, completed.CommandId));
 	}
 
+	[Fact]
+	public async Task CommandAnsweredAsFailed_DoesNotSpoilTheNextCommandInTheSameRun()
+	{
+		using var db = new TestSyncDb();
+		// offline: LOGIN is answered NO_INTERNET at once, ECHO needs no capability
+		var (engine, client) = Engine(db, online: false);
+		var loginId = Enqueue(db, CommandType.LOGIN.ToString());
+		var echoId = Enqueue(db, CommandType.ECHO.ToString());
+
+		await engine.SyncQueueItems();
+
+		var posts = client.Calls.Where(c => c.Method == nameof(IOceanNextConnectionClient.SendResponseItem)).Select(c => (ICommandResponse)c.Args[0]).ToList();
+		Assert.Equal(new[] { (loginId, "NO_INTERNET"), (echoId, "OK") }, posts.Select(p => (p.CommandId, p.ReturnCode)));
+		using var context = db.Create();
+		Assert.Empty(context.QueueItem);
+		Assert.Empty(context.ResponseItem);
+	}
+
 	private static Guid Enqueue(TestSyncDb db, string command)
 	{
 		var commandId = Guid.NewGuid();
@@ -68,10 +86,10 @@ public class SyncEngineTests
 	}
 
 	// the engine as App.xaml.cs wires it; the cloud, the sign-in and the companion program are fakes
-	private static (ISyncEngine Engine, Fake<IOceanNextConnectionClient> Client) Engine(TestSyncDb db)
+	private static (ISyncEngine Engine, Fake<IOceanNextConnectionClient> Client) Engine(TestSyncDb db, bool online = true)
 	{
 		var http = Fake<IHttpService>.Create()
-			.Returns(nameof(IHttpService.CheckInternetConnection), _ => true)
+			.Returns(nameof(IHttpService.CheckInternetConnection), _ => online)
 			.Returns(nameof(IHttpService.CheckOceanCloudConnection), _ => true);
 		var auth = Fake<IAuthService>.Create().Returns(nameof(IAuthService.IsLoggedIn), _ => true);
 		var client = Fake<IOceanNextConnectionClient>.Create().Returns(nameof(IOceanNextConnectionClient.IsOceanNextListening), _ => true);
@@ -85,6 +103,8 @@ public class SyncEngineTests
 		services.AddTransient<CommandParser>();
 		services.AddTransient<SyncCommandFactory>();
 		services.AddTransient<EchoCommand>();
+		services.AddTransient<LoginCommand>();
+		services.AddSingleton(Fake<IRepository>.Create().Object);
 		services.AddSingleton(http.Object);
 		services.AddSingleton(auth.Object);
 		services.AddSingleton(client.Object);

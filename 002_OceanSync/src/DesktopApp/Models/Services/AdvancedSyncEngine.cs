@@ -196,10 +196,6 @@ namespace OceanSync.DesktopApp.Models.Services
                     {
                         await SendFailedResponse(context.QueueItem.FirstOrDefault(x => x.CommandId == command.CommandId), command, "User Cancelled Login", null,
                             returnCode: CommandResponseStatus.CANCELLED.ToString());
-                        // SendFailedResponse re-reads the item and works in its own context.
-                        // Clearing the tracker detaches whatever this run's context still tracks
-                        // for it.
-                        context.ChangeTracker.Clear();
                     }
                     catch (LoginNoInternetException)
                     {
@@ -227,6 +223,11 @@ namespace OceanSync.DesktopApp.Models.Services
                         _logger.LogWarning(ex, "Executing command failed");
                         await CommandFailed(queueItem, command, ex.Message, ex.StackTrace);
                     }
+
+                    // SendFailedResponse and CommandFailed change or delete the item in their own
+                    // contexts. Clearing the tracker detaches whatever this run's context still
+                    // tracks for it, so the next SaveChangesAsync does not update a stale row.
+                    context.ChangeTracker.Clear();
                 }
             }
 

@@ -137,6 +137,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
             }
             else
             {
+                e.DeletedStateBefore = remoteEntity.DeletedState;
                 if (typeof(T) == typeof(SessionMeas))
                 {
                     _oceanNextDbContext.SessionMeas.Remove((SessionMeas)(object)remoteEntity);
@@ -159,7 +160,6 @@ public partial class OceanNextEntityStorage : IEntityStorage
 
                 e.EntityId = remoteEntity.Id;
                 e.EntityType = remoteEntity.EntityType;
-                e.DeletedStateBefore = remoteEntity.DeletedState;
                 e.DeletedStateAfter = entity.DeletedState;
             }
 

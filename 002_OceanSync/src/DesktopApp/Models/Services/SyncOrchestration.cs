@@ -194,8 +194,6 @@ namespace OceanSync.DesktopApp.Models.Services
             {
                 var syncStopWatch = Stopwatch.StartNew();
 
-                // The sleep token is created here, so calling SyncNow before StartSync has reached
-                // this line finds it null.
                 _syncSleepCancellationTokenSource = new CancellationTokenSource();
                 while (!_cancellationToken.IsCancellationRequested)
                 {
@@ -234,7 +232,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
         public void SyncNow()
         {
-            _syncSleepCancellationTokenSource.Cancel();
+            _syncSleepCancellationTokenSource?.Cancel();
         }
 
         private async Task RunSyncJobs()
