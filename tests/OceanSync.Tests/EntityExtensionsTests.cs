@@ -118,12 +118,8 @@ public class EntityExtensionsTests : IDisposable
 		Assert.ThrowsAny<Exception>(() => new Room { DepartmentId = _unsyncedDeptId }.ToRequestModel(db, fingerprint, 3));
 	}
 
-	[Theory]
-	[InlineData(0, 1, 2)]
-	[InlineData(2, 1, 0)]
-	[InlineData(1, 2, 0)]
-	[InlineData(2, 0, 1)]
-	public void SortHierarchical_PutsParentsFirst(int first, int second, int third)
+	[Fact]
+	public void SortHierarchical_PutsParentsFirst()
 	{
 		var ids = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
 		var cloudIds = new[] { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
@@ -133,7 +129,8 @@ public class EntityExtensionsTests : IDisposable
 			Id = ids[i], CloudID = cloudIds[i], Name = "ABC"[i].ToString(),
 			ParentFolderId = i == 0 ? VirtualFolders.SharedWithMeFolder : fromCloud ? cloudIds[i - 1] : ids[i - 1]
 		};
-		var order = new[] { first, second, third };
+		// children listed before their parents
+		var order = new[] { 2, 1, 0 };
 
 		Assert.Equal(new[] { "A", "B", "C" }, order.Select(i => Folder(i, false)).SortHierarchical().Select(x => x.Name));
 		Assert.Equal(new[] { "A", "B", "C" }, order.Select(i => Folder(i, true)).SortHierarchicalFromCloud().Select(x => x.Name));

@@ -58,7 +58,14 @@ public class EventsAndCommandTypesTests
 
 		Assert.Equal(expected, command.GetType().Name);
 		Assert.Equal(type, command.Command);
-		Assert.Throws<CommandNotImplementedException>(() => factory.CreateSyncCommand(new OceanQueueItem { Command = "NOSUCHCOMMAND" }));
+	}
+
+	[Fact]
+	public void UnknownCommandName_IsNotImplemented()
+	{
+		using var provider = CommandServices();
+
+		Assert.Throws<CommandNotImplementedException>(() => provider.GetRequiredService<SyncCommandFactory>().CreateSyncCommand(new OceanQueueItem { Command = "NOSUCHCOMMAND" }));
 	}
 
 	[Fact]

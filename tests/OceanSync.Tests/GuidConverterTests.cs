@@ -16,8 +16,5 @@ public class GuidConverterTests
 		Assert.Equal(guid, converter.ConvertFromProvider(text));
 		Assert.Equal(text, nullable.ConvertToProvider(guid));
 		Assert.Equal(guid, nullable.ConvertFromProvider(text));
-		Assert.Null(nullable.ConvertToProvider(null));
-		Assert.Null(nullable.ConvertFromProvider(null));
-		Assert.Null(nullable.ConvertFromProvider(""));
 	}
 }

@@ -112,8 +112,8 @@ public class SettingsViewModel : DependencyObject
                 SetSignInState(_authService.IsLoggedIn());
                 break;
             case NotificationActionMessage.UpdateLastSyncTime:
-                // Same parse and local-time conversion as the constructor, so a bad stored value
-                // throws here as well.
+                // Same local-time conversion as the constructor, but a plain Parse: unlike the
+                // constructor's TryParse, a bad stored value throws here.
                 var lastSyncDateTime = DateTime.Parse(RegistryHelper.ReadStringFromOceanSyncRegistry("LastAuthCloudConnection"));
                 // convert from universal time to local time
                 lastSyncDateTime = lastSyncDateTime.ToLocalTime();

@@ -104,7 +104,7 @@ namespace OceanSync.ViewModel
         }
 
         /// <summary>
-        /// Only CloudConnection messages matter here; the sign-in availability is re-evaluated
+        /// Only EnableSignIn messages matter here; the sign-in availability is re-evaluated
         /// because "ConnectedToNext" may have changed.
         /// </summary>
         private void NotificationServiceOnMessageSent(object sender, MessageHubEventArgs args)

@@ -7,13 +7,9 @@ namespace OceanSync.Core.Data.Entities;
 /// </summary>
 public class SyncManifest
 {
-	public SyncManifest()
-	{
-	}
-
-	public EntityType EntityType { get; set; }
-	public int SyncedIndex { get; set; }
-	public int SharedIndex { get; set; }
-	public int SyncedIndexV2 { get; set; }
-	public int SharedIndexV2 { get; set; }
+    public EntityType EntityType { get; set; }
+    public int SyncedIndex { get; set; }
+    public int SharedIndex { get; set; }
+    public int SyncedIndexV2 { get; set; }
+    public int SharedIndexV2 { get; set; }
 }

@@ -157,7 +157,7 @@ namespace OceanSync.DesktopApp.Controllers
             // The requested id is echoed back even when the status is NOTFOUND.
             responsedata.RequestedCommandId = dto.GetStatusCommandId;
             responsedata.Status = status;
-            // ReturnCode is Success whenever the lookup ran, including NOTFOUND. The outcome of
+            // ReturnCode is OK whenever the lookup ran, including NOTFOUND. The outcome of
             // the command is carried in Status, not in ReturnCode.
             var myDto = new GetCommandStatusResponseDto()
             {
@@ -461,7 +461,7 @@ namespace OceanSync.DesktopApp.Controllers
             var commandAck = await _commandHandler.HandleCommandRequest(request, false);
             var signature = DtoDataValidator.SignStringData(CertificateHandler.GetCert(),JsonConvert.SerializeObject(commandAck));
             Response.Headers.Add("x-signature",signature);
-            // Because the flag is written as 1 right after the check, USERLOGIN_CLOUD is sent only
+            // Because the flag is written as 1 right after the check, EnableSignIn is sent only
             // on the first login while the flag is zero or below. Later logins leave both alone.
             // The reply was already signed above, so this step does not change what was signed.
             if (RegistryHelper.ReadIntFromOceanSyncRegistry("ConnectedToNext") <= 0)
@@ -537,7 +537,7 @@ namespace OceanSync.DesktopApp.Controllers
         
         /// <summary>
         /// Stores telemetry locally instead of forwarding it to the CommandHandler. Every failure
-        /// still returns 200 with a signed ACK_INTERNAL_ERROR acknowledgement.
+        /// still returns 200 with a signed FAIL acknowledgement.
         /// </summary>
         [HttpPost("sendtelemetricdata")]
         [DoNotAllowInvalid]

@@ -5,7 +5,7 @@ namespace OceanSync.DesktopApp.Helper;
 public static class CommandHelper
 {
     /// <summary>
-    /// Parsing is case-sensitive; null, empty or unknown text maps to NoCommand instead of
+    /// Parsing is case-sensitive; null, empty or unknown text maps to UNKNOWN instead of
     /// throwing.
     /// </summary>
     public static CommandType ToCommandType(this string command)

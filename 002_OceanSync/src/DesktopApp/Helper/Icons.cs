@@ -1,8 +1,8 @@
 namespace OceanSync.DesktopApp.Helper;
 
 /// <summary>
-/// Material Design icon names passed as the icon of a status or notification; the views map
-/// them to their glyphs.
+/// Material Design icon names passed as the icon of a status or notification; the views show a
+/// blank placeholder for each.
 /// </summary>
 public static class Icons
 {

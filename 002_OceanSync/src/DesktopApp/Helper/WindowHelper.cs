@@ -6,7 +6,7 @@ public static class WindowHelper
 {
     /// <summary>
     /// True when a window of type T (with the given name, if one is given) is open and visible;
-    /// hidden windows do not count. T has no Window constraint, so this class loads without WPF.
+    /// hidden windows do not count.
     /// </summary>
     public static bool IsWindowOpen<T>(string name = "")
     {

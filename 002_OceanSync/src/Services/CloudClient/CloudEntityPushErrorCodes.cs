@@ -5,9 +5,6 @@ namespace OceanSync.Services.CloudClient
     /// </summary>
     public static class CloudEntityPushErrorCodes
     {
-        public const int UnknownError = -1;
         public const int NoError = 0;
-        public const int Unauthorized = 1;
-        public const int ConcurrencyError = 2;
     }
 }

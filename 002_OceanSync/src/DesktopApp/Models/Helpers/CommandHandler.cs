@@ -39,7 +39,7 @@ namespace OceanSync.DesktopApp.Models.Helpers
 
         /// <summary>
         /// Order matters: sign-in/sign-out conflicts are checked before duplicates, so a second
-        /// login gets LoginInProgress rather than AlreadyHandled. Nothing reaches the queue table
+        /// login gets LOGIN_ALREADY_IN_PROGRESS rather than DUPLICATE_CID. Nothing reaches the queue table
         /// unless every check passes.
         /// </summary>
         public async Task<CommandAck> HandleCommandRequest(CommandRequest cr, bool InternalCommand = false)

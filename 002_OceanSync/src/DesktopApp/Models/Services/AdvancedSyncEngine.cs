@@ -205,7 +205,7 @@ namespace OceanSync.DesktopApp.Models.Services
                     catch (NotLoggedInToCloudWithOceanNextUserException)
                     {
                         // The item stays queued with no response and no failure count. Later
-                        // commands that need IsLoggedIn are skipped for the rest of this run.
+                        // commands that need Authorized are skipped for the rest of this run.
                         _availableCapabilities[Capability.Authorized] = false;
                         OnNotLoggedInNotification();
                     }
@@ -407,7 +407,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
         private async Task<Dictionary<Capability, bool>> GetAvailableCapabilities()
         {
-            // DatabaseAvailable is always true here. The other values are measured once per run
+            // None is always true here. The other values are measured once per run
             // and lowered by failures during the run.
             var returnDictionary = new Dictionary<Capability, bool>
             {

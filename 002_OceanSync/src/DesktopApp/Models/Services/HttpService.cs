@@ -211,8 +211,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 // Stored as a culture-formatted UTC string, so readers must parse with the same
                 // culture.
                 RegistryHelper.WriteStringToOceanSyncRegistry("LastCloudConnection",DateTime.UtcNow.ToString());
-                // The authenticated timestamp and the restored message only follow a probe made
-                // while signed in with an OceanNext user.
+                // The authenticated timestamp and the UpdateLastSyncTime and EnableSignIn messages
+                // only follow a probe made while signed in with an OceanNext user.
                 if (_authService.IsLoggedInWithOceanNextUser())
                 {
                     RegistryHelper.WriteStringToOceanSyncRegistry("LastAuthCloudConnection", DateTime.UtcNow.ToString());

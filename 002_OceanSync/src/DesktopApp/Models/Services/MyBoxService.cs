@@ -485,7 +485,7 @@ public class MyBoxService : IMyBoxService
     {
         _logger.LogInformation("Push all initiated");
         // When the database is locked, nothing is pushed, the semaphore is never taken, and both
-        // statuses come back as Undefined.
+        // statuses come back as Unknown.
         if (_mutexService.IsMutexOpen(MutexType.DatabaseLocked))
         {
             return new MyBoxPushAllResponseData()
@@ -517,9 +517,9 @@ public class MyBoxService : IMyBoxService
                     for (int j = 0; j < syncCount; j++)
                     {
                         // Batch rules: a batch ends at the size limit or where the next entity has
-                        // a different type. Meas, SessionTemplateMeas, TubeLog and Tube always go
-                        // in a batch of one. Example with a limit of 10 and types A,A,B,Meas,Meas:
-                        // the batches are [A,A], [B], [Meas], [Meas].
+                        // a different type. SessionMeas, SessionTemplate, TubeLog and Tube always go
+                        // in a batch of one. Example with a limit of 10 and types A,A,B,SessionMeas,
+                        // SessionMeas: the batches are [A,A], [B], [SessionMeas], [SessionMeas].
                         if (i == entities.Count)
                             break;
                         takenEntities.Add(entities[i]);
@@ -615,8 +615,8 @@ public class MyBoxService : IMyBoxService
             myBoxSem.Release();
         }
 
-        // Normal is returned whenever the loop ends without a not-allowed response, including
-        // after logged errors or a lock break.
+        // SubscriptionActive and Activated are returned whenever the loop ends without a
+        // not-allowed response, including after logged errors or a lock break.
         var response = new MyBoxPushAllResponseData()
         {
             SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
@@ -864,8 +864,8 @@ public class MyBoxService : IMyBoxService
                     }
                     else
                     {
-                        // Still having no cloud id after the push is reported as NetworkIssue for
-                        // every requested user.
+                        // Still having no cloud id after the push is reported as
+                        // EntityWithoutCloudID for every requested user.
                         if(entity.CloudID == null || entity.CloudID == Guid.Empty){
                             var stat = new MyBoxShareStatus
                             {
@@ -912,7 +912,7 @@ public class MyBoxService : IMyBoxService
                 }
             }
 
-            // When nothing is left to send, no request is made. Both statuses are Undefined, and
+            // When nothing is left to send, no request is made. Both statuses are Unknown, and
             // only the local statuses are returned.
             if (entitiesToShare.Count == 0)
             {
@@ -963,7 +963,7 @@ public class MyBoxService : IMyBoxService
             await WriteSharesToOceanNext(userId);
 
             // Only recipients with a cloud id and an accepted status become users. IsTrusted is
-            // set only for Pending. Distinct compares the anonymous objects by value, so repeated
+            // set only for Success. Distinct compares the anonymous objects by value, so repeated
             // statuses for the same user collapse.
             var trustedUsers = entityShareResponse.SharedWithUsersStatus.Where(x => x.SharedWithUserId != Guid.Empty && (x.MyBoxShareStatusCode == MyBoxShareStatusCode.Success || x.MyBoxShareStatusCode == MyBoxShareStatusCode.RequestSent || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired))
                 .Select(x => new { x.SharedWithUserId, x.SharedWithUserEmail, x.MyBoxShareStatusCode}).Distinct()
@@ -1060,7 +1060,7 @@ public class MyBoxService : IMyBoxService
                 nextDbContext.ChangeTracker.Clear();
                 if (shareResult != null)
                 {
-                    // A Deleted status removes the local share row instead of updating it.
+                    // An EntityUnshared status removes the local share row instead of updating it.
                     if(share.SharedRowShareStatus == MyBoxShareStatusCode.EntityUnshared)
                     {
                         nextDbContext.Remove(shareResult);
@@ -1238,7 +1238,7 @@ public class MyBoxService : IMyBoxService
         {
             _logger.LogError(ex.Message, ex);
 
-            // Failures are reported as Undefined instead of being thrown.
+            // Failures are reported as Unknown instead of being thrown.
             return new MyBoxDeviceActivationStatusResponseDto { DeviceStatus = MyBoxDeviceStatus.Unknown };
         }
     }

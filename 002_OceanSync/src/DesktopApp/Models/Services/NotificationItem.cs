@@ -23,10 +23,6 @@ namespace OceanSync.DesktopApp.Models.Services
 
         public bool CloseOnNextMessage { get; }
 
-        public bool Closeable { get; }
-
-        public bool ShowIndeterminateProgressBar { get; }
-
         public Guid Id { get; }
 
         public NotificationItem(string title,
@@ -35,9 +31,7 @@ namespace OceanSync.DesktopApp.Models.Services
                                 Action notificationAction = null,
                                 bool isAlert = false, 
                                 bool showWindow = true,
-                                bool closeOnNextMessage = false,
-                                bool closeable = true,
-                                bool showIndeterminateProgressBar = false)
+                                bool closeOnNextMessage = false)
         { 
             this.Title = title; 
             this.Description = description; 
@@ -46,8 +40,6 @@ namespace OceanSync.DesktopApp.Models.Services
             this.IsAlert = isAlert; 
             this.ShowWindow = showWindow;
             this.CloseOnNextMessage = closeOnNextMessage;
-            this.Closeable = closeable;
-            this.ShowIndeterminateProgressBar = showIndeterminateProgressBar;
             Id = Guid.NewGuid();
         }
 

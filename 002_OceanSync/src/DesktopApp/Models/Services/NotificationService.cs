@@ -142,7 +142,7 @@ namespace OceanSync.DesktopApp.Models.Services
             // Passes showWindow explicitly, so the default here is false even though
             // NotificationItem defaults it to true.
             var notificationItem = new NotificationItem(title, description, icon, notificationAction, isAlert, showWindow,
-                closeOnNextMessage, closeable, showIndeterminateProgressBar);
+                closeOnNextMessage);
 
             // Items marked closeOnNextMessage go away when the next notification is added.
             foreach (var itemToClose in _notificationItems.Values.Where(x => x.CloseOnNextMessage).ToList())

@@ -100,7 +100,7 @@ public class MyBoxPullAllCommand : BaseSyncCommand
                 _logger.LogInformation($"FingerPrint: {RegistryHelper.ReadGuidFromOceanSyncRegistry("DeviceFingerprint")}");
 
                 // Each status is derived on its own, e.g. an active device with no subscription
-                // gives AppDeviceActive with AppSubscriptionExpired.
+                // gives Activated with SubscriptionNotActive.
                 var responseData = new MyBoxPullAllResponseData
                 {
                     DeviceStatus = deviceActivated ? MyBoxDeviceStatus.Activated : MyBoxDeviceStatus.NotActivated,
