@@ -1,5 +1,7 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.DbContextFactory;
 using OceanSync.Core.Data.Entities;
@@ -74,6 +76,81 @@ public class SyncEngineTests
 		using var context = db.Create();
 		Assert.Empty(context.QueueItem);
 		Assert.Empty(context.ResponseItem);
+	}
+
+	[Fact]
+	public async Task UnknownCommand_DoesNotStopTheRunForTheCommandsAfterIt()
+	{
+		using var db = new TestSyncDb();
+		var (engine, client) = Engine(db);
+		Enqueue(db, "NOSUCHCOMMAND");
+		var echoId = Enqueue(db, CommandType.ECHO.ToString());
+
+		await engine.SyncQueueItems();
+
+		Assert.Contains(client.Calls, c => c.Method == nameof(IOceanNextConnectionClient.SendResponseItem) && ((ICommandResponse)c.Args[0]).CommandId == echoId);
+		using var context = db.Create();
+		Assert.Empty(context.QueueItem);
+	}
+
+	[Fact]
+	public async Task ResponseThatCannotBeSent_StaysPendingAndIsSentNextRun()
+	{
+		using var db = new TestSyncDb();
+		var (engine, client) = Engine(db);
+		client.Returns(nameof(IOceanNextConnectionClient.SendResponseItem), _ => throw new HttpRequestException("refused"));
+		var commandId = Enqueue(db, CommandType.ECHO.ToString());
+
+		await engine.SyncQueueItems();
+		using (var context = db.Create())
+		{
+			Assert.Equal(commandId, Assert.Single(context.ResponseItem).CommandId);
+			Assert.Empty(context.CompletedItem);
+		}
+
+		client.Results.Remove(nameof(IOceanNextConnectionClient.SendResponseItem));
+		await engine.SyncQueueItems();
+		using (var context = db.Create())
+		{
+			Assert.Empty(context.ResponseItem);
+			Assert.Equal(commandId, Assert.Single(context.CompletedItem).CommandId);
+		}
+	}
+
+	[Fact]
+	public async Task TelemetryOverTheRowCap_LosesItsOldestRows()
+	{
+		using var db = new TestSyncDb();
+		var now = DateTime.UtcNow;
+		using (var context = db.Create())
+		{
+			// newest first, so the table's own order is not the age order
+			context.TelemetricsData.AddRange(new[] { 0, 1, 2 }.Select(h => new TelemetricData { Key = $"{h}", Value = "v", CreatedAt = now.AddHours(-h) }));
+			context.SaveChanges();
+		}
+
+		using (var context = db.Create())
+			await new SyncQueueCleaner(context, NullLogger<SyncQueueCleaner>.Instance).CleanTelemetricsData(30, 2);
+
+		using var check = db.Create();
+		Assert.Equal(new[] { "0", "1" }, check.TelemetricsData.Select(x => x.Key).OrderBy(x => x).ToArray());
+	}
+
+	[Fact]
+	public async Task QueuedException_IsReportedOnlyWhenTheQueueIsSynced()
+	{
+		using var db = new TestSyncDb();
+		using var context = db.Create();
+		var logger = Fake<ILogger<TelemetricSyncer>>.Create();
+		var http = Fake<IHttpService>.Create().Returns(nameof(IHttpService.CheckInternetConnection), _ => true);
+		var syncer = new TelemetricSyncer(context, logger.Object, http.Object, new ConfigurationBuilder().Build());
+
+		await syncer.AddExceptionToQueue(new InvalidOperationException("boom"));
+		await syncer.SyncAllTelemetrics();
+
+		// App.xaml.cs sends log events from Information up to the report sink
+		Assert.Single(logger.Calls, c => c.Method == nameof(ILogger.Log) && (LogLevel)c.Args[0] >= LogLevel.Information);
+		Assert.Empty(context.TelemetricItem);
 	}
 
 	private static Guid Enqueue(TestSyncDb db, string command)

@@ -123,8 +123,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 var queueItem = _orderedQueueItems.Dequeue();
 
                 // These properties tag the log events written while this item is processed.
-                LogContext.PushProperty("CorrelationId", queueItem.CommandId);
-                LogContext.PushProperty("Command", queueItem.Command);
+                using var correlationIdProperty = LogContext.PushProperty("CorrelationId", queueItem.CommandId);
+                using var commandProperty = LogContext.PushProperty("Command", queueItem.Command);
 
                 if (queueItem == null)
                 {
@@ -134,12 +134,13 @@ namespace OceanSync.DesktopApp.Models.Services
 
                 var command = GetQueueItemAsCommand(queueItem);
 
-                // A parse failure other than CommandNotImplementedException returns null and ends
-                // the whole loop. The item stays in the queue.
+                // A parse failure returns null and only this item is skipped. A failure other than
+                // CommandNotImplementedException leaves the item in the queue.
                 if (command == null)
                 {
                     // incorrect queue data. Do not know how to unserialize. Prob for another version, or incorrect db data.
-                    break;
+                    context.ChangeTracker.Clear();
+                    continue;
                 }
 
                 _logger.LogDebug(
@@ -294,8 +295,8 @@ namespace OceanSync.DesktopApp.Models.Services
             {
                 var commandResponseDto = _syncCommandFactory.CreateSyncResponseDto(item);
 
-                // A failed send is only logged. The item still moves to CompletedItem below and is
-                // not resent.
+                // A failed send is logged and the item stays in ResponseItem, so a later
+                // SendResponsesToOceanNext call sends it again.
                 try
                 {
                     await _oceanNextConnectionClient.SendResponseItem(commandResponseDto, item.Command.ToString());
@@ -304,10 +305,12 @@ namespace OceanSync.DesktopApp.Models.Services
                     when (e.InnerException is AuthenticationException {InnerException: Win32Exception})
                 {
                     _logger.LogError(e, "SSL Specific error. Could not send response back to Ocean Next.");
+                    return;
                 }
                 catch (Exception e)
                 {
                     _logger.LogWarning(e, "Could not send response back to Ocean Next.");
+                    return;
                 }
 
                 // Adding the completed record and removing the response commit together in one

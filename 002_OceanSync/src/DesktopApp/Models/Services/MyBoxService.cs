@@ -184,6 +184,9 @@ public class MyBoxService : IMyBoxService
         catch (Exception ex)
         {
             _logger.LogWarning(ex, "Failed to write trusted user to queue");
+            // During a pull, later users would save a higher watermark past the failed user.
+            if (lastSynced != null)
+                throw;
         }
     }
     private async Task WriteSharedRowToQueue(SharedRow share, SyncManifest? lastSynced)
@@ -223,6 +226,9 @@ public class MyBoxService : IMyBoxService
         catch (Exception ex)
         {
             _logger.LogWarning(ex, "failed to write shared row to queue");
+            // During a pull, later rows would save a higher watermark past the failed share.
+            if (lastSynced != null)
+                throw;
         }
     }
     private async Task WriteEntityToQueueDatabase<T>(IEntity entity, SyncManifest lastSynced, bool doNotUpdateSyncManifest = false) where T : class, IEntity
@@ -305,9 +311,10 @@ public class MyBoxService : IMyBoxService
         }
         catch (Exception ex)
         {
-            // Errors are logged and swallowed, so the page loop continues with the next entity.
-            // The in-memory manifest has already been advanced for this entity.
+            // Errors are logged and rethrown, so the page loop stops before a later entity saves
+            // the manifest that was already advanced in memory for this one.
             _logger.LogError(ex, ex.Message);
+            throw;
         }
     }
 
@@ -902,7 +909,7 @@ public class MyBoxService : IMyBoxService
                 {
                     // An entity is sent only if at least one valid recipient remains. Its id is
                     // replaced by the cloud id before sending.
-                    if(entity.CloudID != null && shareEntity.UserList.Count > 0)
+                    if(entity.CloudID != null && entity.CloudID != Guid.Empty && shareEntity.UserList.Count > 0)
                     {
                         shareEntity.EntityId = (Guid)entity.CloudID;
                         shareEntity.EntityName = entity.Name;
@@ -965,7 +972,7 @@ public class MyBoxService : IMyBoxService
             // Only recipients with a cloud id and an accepted status become users. IsTrusted is
             // set only for Success. Distinct compares the anonymous objects by value, so repeated
             // statuses for the same user collapse.
-            var trustedUsers = entityShareResponse.SharedWithUsersStatus.Where(x => x.SharedWithUserId != Guid.Empty && (x.MyBoxShareStatusCode == MyBoxShareStatusCode.Success || x.MyBoxShareStatusCode == MyBoxShareStatusCode.RequestSent || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired))
+            var trustedUsers = entityShareResponse.SharedWithUsersStatus.Where(x => x.SharedWithUserId != null && x.SharedWithUserId != Guid.Empty && (x.MyBoxShareStatusCode == MyBoxShareStatusCode.Success || x.MyBoxShareStatusCode == MyBoxShareStatusCode.RequestSent || x.MyBoxShareStatusCode == MyBoxShareStatusCode.Expired))
                 .Select(x => new { x.SharedWithUserId, x.SharedWithUserEmail, x.MyBoxShareStatusCode}).Distinct()
                 .Select(x => new CloudUser
                 {

@@ -27,7 +27,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
         // one.
         _oceanNextDbContext.ChangeTracker.AutoDetectChangesEnabled = false;
         _oceanNextDbContext.ChangeTracker.Clear();
-        var transaction = await _oceanNextDbContext.Database.BeginTransactionAsync();
+        await using var transaction = await _oceanNextDbContext.Database.BeginTransactionAsync();
         var e = new UpdatedEntity();
         try
         {

@@ -61,9 +61,8 @@ public class SyncQueueCleaner
 
  
         
-        // With 1200 rows and a 1000-row cap, 200 rows are removed; Take has no ordering here, so
-        // which rows go is up to the database.
-        var ids = _dbContext.TelemetricsData.Take(currentCount - rows);
+        // With 1200 rows and a 1000-row cap, the 200 oldest rows are removed.
+        var ids = _dbContext.TelemetricsData.OrderBy(x => x.CreatedAt).Take(currentCount - rows);
         _dbContext.TelemetricsData.RemoveRange(ids);
         _dbContext.SaveChanges();
     }

@@ -77,7 +77,7 @@ public class TelemetricSyncer : ITelemetricSyncer
             _dbContext.TelemetricItem.Add(new OceanSyncTelemetricItem {ExceptionJson = json});
             var result = await _dbContext.SaveChangesAsync();
             if (result > 0)
-                _logger.LogError(exception, "Exception successfully saved to database queue");
+                _logger.LogDebug(exception, "Exception successfully saved to database queue");
 
         }
         catch (Exception e)

@@ -13,10 +13,10 @@ namespace OceanSync.DesktopApp.Models.SyncCommands;
 public class GetSettingsCommand : BaseSyncCommand
 {
     private readonly IAuthService _authService;
-    private readonly ILogger<GuiDevicesCommand> _logger;
+    private readonly ILogger<GetSettingsCommand> _logger;
     private readonly IRepository _repository;
 
-    public GetSettingsCommand(ILogger<GuiDevicesCommand> logger, SyncCommandHelper syncCommandHelper,
+    public GetSettingsCommand(ILogger<GetSettingsCommand> logger, SyncCommandHelper syncCommandHelper,
         IRepository repository, IAuthService authService) : base(syncCommandHelper)
     {
         _logger = logger;

@@ -167,14 +167,14 @@ public class MyBoxPullAllCommand : BaseSyncCommand
             {
                 DeviceStatus = MyBoxDeviceStatus.Activated,
                 SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
-                UpdatedEntities = subscriptionDatabaseUpdatedResponse.UpdatedEntities
+                UpdatedEntities = subscriptionDatabaseUpdatedResponse?.UpdatedEntities ?? []
             };
             var successEvent = new MyBoxPullCompleteEventDto
             {
                 DateTime = DateTime.UtcNow,
                 DeviceStatus = MyBoxDeviceStatus.Activated,
                 SubscriptionStatus = MyBoxSubscriptionStatus.SubscriptionActive,
-                UpdatedEntities = subscriptionDatabaseUpdatedResponse.UpdatedEntities,
+                UpdatedEntities = subscriptionDatabaseUpdatedResponse?.UpdatedEntities ?? [],
                 CommandId = InternalCommand ? Guid.Empty : CommandId
             };
             _notificationService.SendMessage(
