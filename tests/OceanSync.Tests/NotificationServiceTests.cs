@@ -26,6 +26,20 @@ public class NotificationServiceTests
 	}
 
 	[Fact]
+	public void Alert_FollowsNewestAlert_AfterARemoval()
+	{
+		var alerts = new List<string>();
+		_service.AlertChanged += (_, e) => alerts.Add(e.Tooltip);
+
+		var a = _service.AddNotification("A", "a", "icon", isAlert: true);
+		_service.AddNotification("B", "b", "icon", isAlert: true);
+		_service.RemoveNotification(a);
+		_service.AddNotification("C", "c", "icon", isAlert: true);
+
+		Assert.Equal(new[] { "A", "B", "C" }, alerts);
+	}
+
+	[Fact]
 	public void RemoveAndRefresh_RaiseTheirEvents_ForKnownItemsOnly()
 	{
 		var events = new List<(string, NotificationItem)>();

@@ -129,15 +129,15 @@ namespace OceanSync.DesktopApp
             // Runs outside the semaphore, so the wait on the telemetry queue and the modal dialog
             // do not block other threads that are reporting a crash; those threads see
             // _crashCaught already set.
-            _serviceProvider.GetService<ILogger<App>>().LogError(ex, "Unexpected crash");
+            _serviceProvider?.GetService<ILogger<App>>().LogError(ex, "Unexpected crash");
             // Blocks this thread until the exception is queued for telemetry, so the report is
             // queued before the dialog opens.
-            _serviceProvider.GetService<ITelemetricSyncer>().AddExceptionToQueue(ex).Wait();
+            _serviceProvider?.GetService<ITelemetricSyncer>().AddExceptionToQueue(ex).Wait();
             // The crash window is a WPF window and must be created on the UI thread; Invoke blocks
             // the calling thread until the dialog closes.
             Dispatcher.Invoke(() =>
             {
-                var restartService = _serviceProvider.GetService<RestartAppService>();
+                var restartService = _serviceProvider?.GetService<RestartAppService>();
                 var w = new CrashReportWindow(ex.ToString(), restartService);
                 w.ShowDialog();
             });
@@ -374,6 +374,9 @@ namespace OceanSync.DesktopApp
 
         private void OnStartup(object sender, StartupEventArgs s)
         {
+            // A second instance shuts down in the constructor without a service provider.
+            if (_serviceProvider == null) return;
+
             // The program's own databases are created or brought up to date before the command
             // server and the sync loop use them.
             using (var syncDbContext = _serviceProvider.GetService<ICustomDbContextFactory<SyncDbContext>>().CreateDbContext())

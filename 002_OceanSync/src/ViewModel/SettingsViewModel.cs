@@ -264,7 +264,7 @@ public class SettingsViewModel : DependencyObject
     private void AddRegStartupWindows()
     {
         // OpenSubKey returns null if the key cannot be opened, in which case nothing is written.
-        var regKey = Registry.CurrentUser.OpenSubKey(_startOnWindowsSignInRegKey, true);
+        using var regKey = Registry.CurrentUser.OpenSubKey(_startOnWindowsSignInRegKey, true);
 
         // The path is quoted so the Run entry still works when the executable path contains
         // spaces.
@@ -275,7 +275,7 @@ public class SettingsViewModel : DependencyObject
 
     private void RemoveRegStartupWindows()
     {
-        var regKey = Registry.CurrentUser.OpenSubKey(_startOnWindowsSignInRegKey, true);
+        using var regKey = Registry.CurrentUser.OpenSubKey(_startOnWindowsSignInRegKey, true);
         
         // throwOnMissingValue is false, so removing an entry that is not there is not an error.
         regKey?.DeleteValue(_startOnWindowsSignInRegName, false);

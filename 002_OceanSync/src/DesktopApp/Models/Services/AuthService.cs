@@ -120,7 +120,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
                 if (authenticationResult != null)
                 {
-                    SetLocalUser(authenticationResult.AccessToken);
+                    if (!await SetLocalUser(authenticationResult.AccessToken)) return false;
 
                     _logger.LogInformation("Logged in silently");
 
@@ -160,7 +160,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
                 // Extra profile info is not fetched here because the gateway request would also
                 // fail offline.
-                SetLocalUser(accessToken);
+                if (!await SetLocalUser(accessToken)) return false;
                 UserSignedIn?.Invoke(this, EventArgs.Empty);
 
                 return true;
@@ -187,8 +187,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 var httpClient = _httpClientFactory.CreateClient("oceancloudgateway");
                 httpClient.Timeout = TimeSpan.FromSeconds(30); // normal requests should not take longer than 30 seconds
 
-                // _localUser can already be null here if SetLocalUser rejected the token and
-                // signed out, so this read can throw; the catch below absorbs it.
+                // Reached only after SetLocalUser accepted the token; a sign-out meanwhile makes
+                // this read throw, and the catch below absorbs it.
                 if (_localUser.AccessToken != null)
                 {
                     httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _localUser.AccessToken);
@@ -215,10 +215,10 @@ namespace OceanSync.DesktopApp.Models.Services
         }
 
         /// <summary>
-        /// async void: callers cannot await this, so the sign-out on bad claims can still be
-        /// running when the caller raises UserSignedIn.
+        /// Returns false once the sign-out on bad claims has finished, so callers do not raise
+        /// UserSignedIn without a user.
         /// </summary>
-        private async void SetLocalUser(string accessToken)
+        private async Task<bool> SetLocalUser(string accessToken)
         {
             var securityToken = new JwtSecurityToken(accessToken);
 
@@ -250,6 +250,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 {
                     throw new NotLoggedInToCloudWithOceanNextUserException("Error fetching claims");
                 }
+
+                return true;
             }
 
             catch
@@ -264,6 +266,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 {
                     _logger.LogWarning(ex, "Could not set local user.");
                 }
+
+                return false;
             }
         }
 
@@ -327,7 +331,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
                 if (authenticationResult != null)
                 {
-                    SetLocalUser(authenticationResult.AccessToken);
+                    if (!await SetLocalUser(authenticationResult.AccessToken)) return false;
 
                     _logger.LogInformation("Logged in silently");
 
@@ -343,13 +347,13 @@ namespace OceanSync.DesktopApp.Models.Services
             }
             catch (MsalException msalEx)
             {
-                _logger.LogInformation(msalEx.Message, msalEx);
+                _logger.LogInformation(msalEx, "{Message}", msalEx.Message);
 
-                // A password reset request starts the reset flow; when that flow throws, the
-                // cancellation check below is never reached.
-                if (msalEx.Message.Contains(PasswordResetErrorCode))
+                // A password reset request starts the reset flow; a successful login after it is
+                // returned, and when that flow throws, the cancellation check below is never reached.
+                if (msalEx.Message.Contains(PasswordResetErrorCode) && await PasswordReset())
                 {
-                    await PasswordReset();
+                    return true;
                 }
                 // Cancelling the login or the reset window is reported with
                 // AuthenticationCancelledException instead of a false return.
@@ -367,8 +371,9 @@ namespace OceanSync.DesktopApp.Models.Services
             return false;
         }
 
-        private async Task PasswordReset()
+        private async Task<bool> PasswordReset()
         {
+            var loginAgain = false;
             try
             {
                 try
@@ -384,17 +389,14 @@ namespace OceanSync.DesktopApp.Models.Services
                 {
                     _localUser = null;
                     _logger.LogWarning(ex, ex.Message);
-                    // A service error during reset restarts interactive login; Dispatcher.Invoke
-                    // does not wait for the async lambda to finish.
-                    Application.Current.Dispatcher.Invoke(async () =>
-                    {
-                        return await LoginUserInteractive();
-                    });
+                    // A service error during reset restarts interactive login, after the sign-out
+                    // below.
+                    loginAgain = true;
                 }
                 catch (MsalClientException ex)
                 {
                     _localUser = null;
-                    _logger.LogInformation("User cancelled authentication", ex);
+                    _logger.LogInformation(ex, "User cancelled authentication");
 
                     throw new AuthenticationCancelledException();
                 }
@@ -412,6 +414,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 // token from the reset policy stays in the cache.
                 await SignOut();
             }
+
+            return loginAgain && await Application.Current.Dispatcher.InvokeAsync(() => LoginUserInteractive()).Task.Unwrap();
         }
 
         /// <summary>
@@ -468,7 +472,7 @@ namespace OceanSync.DesktopApp.Models.Services
 
                 if (authenticationResult != null)
                 {
-                    SetLocalUser(authenticationResult.AccessToken);
+                    if (!await SetLocalUser(authenticationResult.AccessToken)) return false;
 
                     _logger.LogInformation("Logged in with ROPC");
                     UserSignedIn?.Invoke(this, EventArgs.Empty);
@@ -499,7 +503,7 @@ namespace OceanSync.DesktopApp.Models.Services
                     return false;
                 }
 
-                SetLocalUser(accessToken);
+                if (!await SetLocalUser(accessToken)) return false;
                 UserSignedIn?.Invoke(this, EventArgs.Empty);
 
                 return true;

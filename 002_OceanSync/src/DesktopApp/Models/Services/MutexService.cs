@@ -50,6 +50,7 @@ namespace OceanSync.DesktopApp.Models.Services
             lock (_lock)
             {
                 var opened = Mutex.TryOpenExisting(MutexDictionary[mutexType], out var mutex);
+                mutex?.Dispose();
                 return opened;
             }
         }
@@ -60,19 +61,22 @@ namespace OceanSync.DesktopApp.Models.Services
         /// <param name="mutexType"></param>
         public void CreateMutex(MutexType mutexType)
         {
-            lock (_lock)
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                lock (_lock)
                 {
                     if (Mutex.TryOpenExisting(MutexDictionary[mutexType], out var mutex))
                     {
+                        mutex.Dispose();
                         return;
                     }
                     // Created initially owned; if another process creates the name between the
-                    // check and here, this process may not own it.
-                    CreatedMutexDictionary.TryAdd(mutexType, new Mutex(true, MutexDictionary[mutexType], out var createdNew));
-                });
-            }
+                    // check and here, this process does not own it and does not keep it.
+                    var createdMutex = new Mutex(true, MutexDictionary[mutexType], out var createdNew);
+                    if (!createdNew || !CreatedMutexDictionary.TryAdd(mutexType, createdMutex))
+                        createdMutex.Dispose();
+                }
+            });
         }
 
         /// <summary>
@@ -81,9 +85,9 @@ namespace OceanSync.DesktopApp.Models.Services
         /// <param name="mutexType"></param>
         public void ClearMutex(MutexType mutexType)
         {
-            lock (_lock)
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                Application.Current.Dispatcher.Invoke(() =>
+                lock (_lock)
                 {
                     if (CreatedMutexDictionary.TryGetValue(mutexType, out var mutex))
                     {
@@ -94,8 +98,8 @@ namespace OceanSync.DesktopApp.Models.Services
                     }
                     // Removed even when absent, so a repeated clear does nothing.
                     CreatedMutexDictionary.TryRemove(mutexType, out var _);
-                });
-            }
+                }
+            });
         }
     }
 }

@@ -18,7 +18,7 @@ namespace OceanSync.DesktopApp.Models.Services
         #region Private Members
 
         private readonly ILogger<NotificationService> _logger;
-        private readonly Dictionary<Guid, NotificationItem> _notificationItems;
+        private readonly OrderedDictionary<Guid, NotificationItem> _notificationItems;
         private bool _alertEnabled;
         private NotificationItem _lastAlertNotification;
 
@@ -51,7 +51,7 @@ namespace OceanSync.DesktopApp.Models.Services
         public NotificationService(ILogger<NotificationService> logger) 
         {
             _logger = logger;
-            _notificationItems = new Dictionary<Guid, NotificationItem>();
+            _notificationItems = new OrderedDictionary<Guid, NotificationItem>();
             _alertEnabled = false;
         }
 
@@ -200,8 +200,8 @@ namespace OceanSync.DesktopApp.Models.Services
         /// </summary>
         private void UpdateAlerts()
         {
-            // LastOrDefault relies on Dictionary enumeration order, which follows insertion order
-            // only while no entries have been removed.
+            // LastOrDefault relies on the OrderedDictionary keeping insertion order, also after
+            // removals.
             var lastAlertItem = _notificationItems.Values.LastOrDefault(ni => ni.IsAlert);
 
             if (lastAlertItem == null)

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Reflection;
 using System.Threading;
 using OceanSync.DesktopApp.Models.Interfaces;
 
@@ -11,10 +10,10 @@ public class RestartAppService(CancellationTokenSource cancellationTokenSource, 
     {
         var processStartInfo = new ProcessStartInfo
         {
-            Arguments = "/C choice /C Y /N /D Y /T 1 & START \"\" \"" + Assembly.GetEntryAssembly()!.Location + "\"",
+            ArgumentList = { "/C", "choice", "/C", "Y", "/N", "/D", "Y", "/T", "1", "&", "START", "", Environment.ProcessPath! },
             WindowStyle = ProcessWindowStyle.Hidden,
             CreateNoWindow = true,
-            FileName = "OceanSync.DesktopApp.exe"
+            FileName = "cmd.exe"
         };
         // Services stop and the mutex is released before the new process starts. Otherwise the new
         // instance would find the mutex still held.

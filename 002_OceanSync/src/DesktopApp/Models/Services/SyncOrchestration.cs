@@ -242,10 +242,10 @@ namespace OceanSync.DesktopApp.Models.Services
                 try
                 {
                     var correlationId = Guid.NewGuid().ToString();
-                    // PushProperty returns a disposable that is not disposed here, so these
-                    // properties stay on the log context after the job ends.
-                    Serilog.Context.LogContext.PushProperty("Command", syncJob.GetType().Name);
-                    Serilog.Context.LogContext.PushProperty("CorrelationId", correlationId);
+                    // The pushed properties are disposed at the end of this block, so they leave
+                    // the log context when the job ends.
+                    using var commandProperty = Serilog.Context.LogContext.PushProperty("Command", syncJob.GetType().Name);
+                    using var correlationIdProperty = Serilog.Context.LogContext.PushProperty("CorrelationId", correlationId);
                     await syncJob.DoSyncJob(correlationId);
                 }
                 catch (Exception e)
