@@ -1,3 +1,4 @@
+using System.Security.Cryptography.X509Certificates;
 using OceanSync.Core.Model;
 
 namespace OceanSync.Tests;
@@ -16,6 +17,9 @@ public class DtoDataValidatorTests
 		var otherSignature = DtoDataValidator.SignStringData(cert, body + " ");
 
 		Assert.True(DtoDataValidator.ValidateStringSignature(cert, body, signature));
+		// the usual verifier holds only the public key
+		using var publicOnly = X509CertificateLoader.LoadCertificate(cert.RawData);
+		Assert.True(DtoDataValidator.ValidateStringSignature(publicOnly, body, signature));
 		Assert.False(DtoDataValidator.ValidateStringSignature(cert, body.Replace("OK", "KO"), signature));
 		Assert.False(DtoDataValidator.ValidateStringSignature(cert, body, otherSignature));
 	}

@@ -1,9 +1,11 @@
+using System.Globalization;
 using Microsoft.EntityFrameworkCore;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.MyBox;
 using OceanSync.Core.Enums;
 using OceanSync.Core.Extensions;
 using OceanSync.Core.Helpers;
+using OceanSync.Core.Model;
 
 namespace OceanSync.Tests;
 
@@ -12,10 +14,10 @@ public class EntityExtensionsTests : IDisposable
 	private readonly TestDb<OceanNextDbContext> _testDb = new(migrate: false);
 	private readonly DbContextOptions<OceanNextDbContext> _options;
 	private readonly Guid _userId = Guid.NewGuid();
-	// local rows (Id) and their cloud ids (CloudID): dept, unsynced dept, room, folder, session, template
+	// local rows (Id) and their cloud ids (CloudID): dept, unsynced dept, room, folder, unsynced folder, session, template
 	private readonly Guid _deptId = Guid.NewGuid(), _deptCloudId = Guid.NewGuid(), _unsyncedDeptId = Guid.NewGuid();
 	private readonly Guid _roomId = Guid.NewGuid(), _roomCloudId = Guid.NewGuid();
-	private readonly Guid _folderId = Guid.NewGuid(), _folderCloudId = Guid.NewGuid();
+	private readonly Guid _folderId = Guid.NewGuid(), _folderCloudId = Guid.NewGuid(), _unsyncedFolderId = Guid.NewGuid();
 	private readonly Guid _sessionId = Guid.NewGuid(), _sessionCloudId = Guid.NewGuid();
 	private readonly Guid _templateId = Guid.NewGuid(), _templateCloudId = Guid.NewGuid();
 
@@ -28,6 +30,7 @@ public class EntityExtensionsTests : IDisposable
 		db.Dept.Add(new Dept { Id = _unsyncedDeptId });
 		db.Room.Add(new Room { Id = _roomId, CloudID = _roomCloudId, DepartmentId = _deptId });
 		db.MeasFolder.Add(new MeasFolder { Id = _folderId, CloudID = _folderCloudId });
+		db.MeasFolder.Add(new MeasFolder { Id = _unsyncedFolderId });
 		db.SessionMeas.Add(new SessionMeas { Id = _sessionId, CloudID = _sessionCloudId, RoomId = _roomId, FolderId = Guid.Empty, OwnerId = _userId, SessionMeasChildren = new() });
 		db.SessionTemplate.Add(new SessionTemplate { Id = _templateId, CloudID = _templateCloudId, FolderId = Guid.Empty, OwnerId = _userId, SessionTemplateChildren = new() });
 		db.SaveChanges();
@@ -64,6 +67,14 @@ public class EntityExtensionsTests : IDisposable
 		Assert.True(((IEntity)session).PrepareIDsForNext(db, _userId));
 		Assert.Equal((_sessionId, _roomId, _folderId), (session.Id, session.RoomId, session.FolderId));
 		Assert.Equal(_sessionId, Assert.Single(session.SessionMeasChildren).SessionMeasID);
+
+		// the children follow their session also in a virtual folder or at top level
+		foreach (var folder in new[] { VirtualFolders.SharedWithMeFolder, Guid.Empty })
+		{
+			var placed = new SessionMeas { CloudID = _sessionCloudId, OwnerId = _userId, RoomId = Guid.Empty, FolderId = folder, SessionMeasChildren = new() { new SessionMeasChild { SessionMeasID = _sessionCloudId } } };
+			Assert.True(((IEntity)placed).PrepareIDsForNext(db, _userId));
+			Assert.Equal(_sessionId, Assert.Single(placed.SessionMeasChildren).SessionMeasID);
+		}
 	}
 
 	[Fact]
@@ -112,10 +123,34 @@ public class EntityExtensionsTests : IDisposable
 		Assert.True(((IEntity)folder).PrepareIDsForCloud(db));
 		Assert.Equal(VirtualFolders.SharedWithMeFolder, folder.ParentFolderId);
 		Assert.True(((IEntity)new Room { DepartmentId = Guid.Empty }).PrepareIDsForCloud(db));
+		Assert.True(((IEntity)new MeasFolder { RoomId = null, ParentFolderId = Guid.Empty }).PrepareIDsForCloud(db));
+		Assert.True(((IEntity)new SessionMeas { RoomId = null, FolderId = Guid.Empty, SessionMeasChildren = new() }).PrepareIDsForCloud(db));
+
+		// every reference must be mapped: a synced room does not cover an unsynced folder, nor the reverse
+		Assert.False(((IEntity)new MeasFolder { RoomId = _roomId, ParentFolderId = _unsyncedFolderId }).PrepareIDsForCloud(db));
+		Assert.False(((IEntity)new SessionMeas { RoomId = _roomId, FolderId = _unsyncedFolderId, SessionMeasChildren = new() }).PrepareIDsForCloud(db));
+		Assert.False(((IEntity)new SessionMeas { RoomId = Guid.NewGuid(), FolderId = _folderId, SessionMeasChildren = new() }).PrepareIDsForCloud(db));
 
 		Assert.False(((IEntity)new Room { DepartmentId = _unsyncedDeptId }).PrepareIDsForCloud(db));
 		Assert.False(((IEntity)new Room { DepartmentId = Guid.NewGuid() }).PrepareIDsForCloud(db));
 		Assert.ThrowsAny<Exception>(() => new Room { DepartmentId = _unsyncedDeptId }.ToRequestModel(db, fingerprint, 3));
+	}
+
+	[Fact]
+	public void TimestampText_KeepsItsLayout_UnderAnotherCalendar()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+		try
+		{
+			var time = new DateTime(2024, 3, 1, 10, 0, 0, 123, DateTimeKind.Utc);
+			Assert.Equal("2024-03-01T10:00:00.1230000", time.ToStringWithMs());
+			Assert.Equal("\"2024-03-01T10:00:00Z\"", System.Text.Json.JsonSerializer.Serialize(time, new System.Text.Json.JsonSerializerOptions { Converters = { new OceanDateTimeConverter() } }));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

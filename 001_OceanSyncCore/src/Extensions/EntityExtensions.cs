@@ -407,8 +407,8 @@ public static class EntityExtensions
     // for meas folder
     public static bool PrepareIDsForCloud(this MeasFolder measFolder, OceanNextDbContext dbContext)
     {
-        // Either a mapped room or a mapped or virtual parent folder makes the result true. An
-        // unmapped reference does not force false when the other one succeeds.
+        // Each set reference has to be mapped: the room to its CloudID, the parent folder to its
+        // CloudID or a virtual folder. One unmapped reference gives false, even when the other maps.
         bool result = false;
         if (measFolder.RoomId != null)
         {
@@ -423,6 +423,7 @@ public static class EntityExtensions
                         result = true;
                     }
                 }
+                if (!result) return false;
             }
         }
         if (measFolder.ParentFolderId != Guid.Empty)
@@ -441,12 +442,16 @@ public static class EntityExtensions
                 {
                     result = true;
                 }
+                else
+                {
+                    return false;
+                }
             }
 
         }
 
-        // A folder with neither a room nor a parent folder is accepted as top level.
-        if (measFolder.RoomId == Guid.Empty && measFolder.ParentFolderId == Guid.Empty) result = true;
+        // A folder with neither a room (null or empty) nor a parent folder is accepted as top level.
+        if ((measFolder.RoomId == null || measFolder.RoomId == Guid.Empty) && measFolder.ParentFolderId == Guid.Empty) result = true;
         return result;
     }
 
@@ -520,8 +525,9 @@ public static class EntityExtensions
     {
         bool result = false;
 
-        // An empty RoomId is skipped and left empty. Only a non-empty ID is looked up.
-        if (sessionMeas.RoomId != Guid.Empty)
+        // A null or empty RoomId is skipped and left as it is. A set ID that cannot be mapped
+        // gives false, even when the folder maps.
+        if (sessionMeas.RoomId != null && sessionMeas.RoomId != Guid.Empty)
         {
             Room? room = dbContext.Room.FirstOrDefault(x => x.Id == sessionMeas.RoomId);
             if (room != null)
@@ -532,9 +538,10 @@ public static class EntityExtensions
                     result = true;
                 }
             }
+            if (!result) return false;
         }
 
-        if (sessionMeas.FolderId != Guid.Empty)
+        if (sessionMeas.FolderId != null && sessionMeas.FolderId != Guid.Empty)
         {
             MeasFolder? measFolder = dbContext.MeasFolder.FirstOrDefault(x => x.Id == sessionMeas.FolderId);
             if (measFolder != null && measFolder.CloudID != null)
@@ -544,10 +551,15 @@ public static class EntityExtensions
             }
             else
             {
-                // A virtual folder ID is kept as it is and counts as resolved.
+                // A virtual folder ID is kept as it is and counts as resolved. Any other unmapped
+                // folder gives false.
                 if (dbContext.VirtualFolder.FirstOrDefault(x => x.Id == sessionMeas.FolderId) != null)
                 {
                     result = true;
+                }
+                else
+                {
+                    return false;
                 }
             }
         }
@@ -560,8 +572,8 @@ public static class EntityExtensions
             sessionMeasChild.PrepareIDsForCloud(dbContext);
         }
 
-        // A measurement with neither a room nor a folder is accepted.
-        if (sessionMeas.RoomId == Guid.Empty && sessionMeas.FolderId == Guid.Empty) result = true;
+        // A measurement with neither a room nor a folder (null or empty) is accepted.
+        if ((sessionMeas.RoomId == null || sessionMeas.RoomId == Guid.Empty) && (sessionMeas.FolderId == null || sessionMeas.FolderId == Guid.Empty)) result = true;
 
         return result;
     }
@@ -1024,13 +1036,6 @@ public static class EntityExtensions
             if (room != null)
             {
                 sessionMeas.RoomId = room.Id;
-
-                // prepare children
-                foreach (SessionMeasChild sessionMeasChild in sessionMeas.SessionMeasChildren)
-                {
-                    sessionMeasChild.PrepareIDsForNext(dbContext, userId);
-                }
-
                 result = true;
             }
         }
@@ -1041,11 +1046,6 @@ public static class EntityExtensions
             if (measFolder != null)
             {
                 sessionMeas.FolderId = measFolder.Id;
-                // prepare children
-                foreach (SessionMeasChild sessionMeasChild in sessionMeas.SessionMeasChildren)
-                {
-                    sessionMeasChild.PrepareIDsForNext(dbContext, userId);
-                }
                 result = true;
             }
             else
@@ -1055,6 +1055,12 @@ public static class EntityExtensions
                     result = true;
                 }
             }
+        }
+
+        // prepare children, wherever the session sits: room, real or virtual folder, or top level
+        foreach (SessionMeasChild sessionMeasChild in sessionMeas.SessionMeasChildren)
+        {
+            sessionMeasChild.PrepareIDsForNext(dbContext, userId);
         }
 
         // Room and folder both empty after mapping means a top-level record, which is accepted.

@@ -54,9 +54,7 @@ public class ConcurrentPriorityQueue<TElement>
     {
         get
         {
-            // This takes a different lock object from the other members, so it does not serialise
-            // with them.
-            lock (_priorityQueue)
+            lock (_queueLock)
             {
                 return _priorityQueue.Count;
             }

@@ -63,9 +63,9 @@ namespace OceanSync.Core.Model
     {
         public bool VerifyData(X509Certificate2 cert, byte[] objectByteArray,  byte[] signatureBytes, HashAlgorithmName hashAlgo, RSASignaturePadding padding)
         {
-            // Verification uses the private key object, so the certificate must carry its private
-            // key.
-            using var rsa = cert.GetRSAPrivateKey();
+            // Verification needs only the public key, so a certificate without its private key
+            // will do.
+            using var rsa = cert.GetRSAPublicKey();
             var data = rsa.VerifyData(objectByteArray, signatureBytes, hashAlgo, padding);
             return data;
         }
