@@ -7,6 +7,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 using OceanSync.Core.Data;
 using OceanSync.Core.Data.Entities;
 using OceanSync.Core.DTOs.OceanNext.Events;
+using OceanSync.Core.DTOs.OceanNext.Responses;
 using OceanSync.Core.Enums;
 using OceanSync.DesktopApp.Exceptions;
 using OceanSync.DesktopApp.Models;
@@ -66,6 +67,16 @@ public class EventsAndCommandTypesTests
 		using var provider = CommandServices();
 
 		Assert.Throws<CommandNotImplementedException>(() => provider.GetRequiredService<SyncCommandFactory>().CreateSyncCommand(new OceanQueueItem { Command = "NOSUCHCOMMAND" }));
+	}
+
+	[Fact]
+	public void CommandStatusReplyWithEmptyPayload_IsStillBuilt()
+	{
+		var item = new OceanResponseItem { Command = CommandType.GETCOMMANDSTATUS, CommandId = Guid.NewGuid(), CommandResponseData = "" };
+
+		var response = Assert.IsType<GetCommandStatusResponseDto>(new SyncCommandFactory(null, NullLogger<SyncCommandFactory>.Instance).CreateSyncResponseDto(item));
+
+		Assert.Equal((item.CommandId, Guid.Empty, (string)null), (response.CommandId, response.RequestedCommandId, response.Status));
 	}
 
 	[Fact]

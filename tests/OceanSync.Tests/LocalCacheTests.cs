@@ -108,4 +108,21 @@ public class LocalCacheTests : IDisposable
 		Assert.Equal(new[] { "new", "middle" }, _repository.GetMessages(true, 2, null, alarms).Select(x => x.Subject));
 		Assert.Equal(new[] { "read", "new" }, _repository.GetMessages(false, 10, T0.AddHours(3), alarms).Select(x => x.Subject));
 	}
+
+	[Fact]
+	public async Task ClearedUnaddressedCaches_AreFetchedAgainFromTheStart()
+	{
+		_context.CacheMessages.Add(new CloudMessage { Id = Guid.NewGuid(), Subject = "old", RecipientId = Guid.Empty, LastModified = T0 });
+		_context.CacheCloudSyncNotifications.Add(new CloudSyncNotification { Id = Guid.NewGuid(), Message = "old", RecipientId = Guid.Empty, CreatedDateTime = T0 });
+		await _context.SaveChangesAsync();
+		_storage.UpdateLastSyncCacheManifest(CommandType.FETCHMESSAGES, T0);
+		_storage.UpdateLastSyncCacheManifest(CommandType.FETCHCLOUDSYNCNOTIFICATIONS, T0);
+		_answers.Enqueue(new List<CloudMessage>());
+		_answers.Enqueue(new List<CloudSyncNotification>());
+
+		await _repository.UpdateLocalMessagesCache(null);
+		await _repository.UpdateLocalCloudSyncNotificationsCache();
+
+		Assert.Equal(new[] { "/api/v2/messages?OnlyUnread=False&lastModified=0001-01-01T00:00:00.0000000", "/api/syncnotifications?createdAfter=0001-01-01T00:00:00.0000000" }, RequestedPaths);
+	}
 }

@@ -1,12 +1,15 @@
+using System.Globalization;
 using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Authentication;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
@@ -22,7 +25,7 @@ public class RequestPipelineTests
 {
 #pragma warning disable ASPDEPR004, ASPDEPR008 // WebHostBuilder, as SyncHttpServer uses it
 	// The command server as SyncHttpServer.StartListener builds it (on a free port), with HttpServerStartup's pipeline.
-	private static async Task<(IWebHost Host, HttpClient Client)> StartAsync(TestSyncDb db)
+	private static async Task<(IWebHost Host, HttpClient Client)> StartAsync(TestSyncDb db, IAuthService auth = null)
 	{
 		var cert = CertificateHandler.GetCert();
 		// its constructor reads ConfigHelper.Config and its ConfigureServices the registry: neither runs here
@@ -33,11 +36,11 @@ public class RequestPipelineTests
 			.ConfigureServices(services =>
 			{
 				// the program's assembly holds WPF types that do not load here, so its one controller is the application part
-				CommandIntakeServices.Add(services, db, Fake<IAuthService>.Create().Object).AddControllers().ConfigureApplicationPartManager(m => { m.ApplicationParts.Clear(); m.ApplicationParts.Add(new ControllerPart()); }).AddNewtonsoftJson(options =>
+				CommandIntakeServices.Add(services, db, auth ?? Fake<IAuthService>.Create().Object).AddControllers().ConfigureApplicationPartManager(m => { m.ApplicationParts.Clear(); m.ApplicationParts.Add(new ControllerPart()); }).AddNewtonsoftJson(options =>
 				{
 					options.SerializerSettings.ContractResolver = new DefaultContractResolver();
 					options.SerializerSettings.DateTimeZoneHandling = DateTimeZoneHandling.Utc;
-					options.SerializerSettings.Converters = new List<JsonConverter> { new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ" } };
+					options.SerializerSettings.Converters = new List<JsonConverter> { new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", DateTimeStyles = DateTimeStyles.AdjustToUniversal, Culture = CultureInfo.InvariantCulture } };
 				});
 				// it reads the program assembly's attributes, one of which is WPF's; the controller has no [ApiController]
 				services.Remove(services.Single(d => d.ImplementationType?.Name == "ApiBehaviorApplicationModelProvider"));
@@ -87,5 +90,39 @@ public class RequestPipelineTests
 		Assert.Equal(HttpStatusCode.PreconditionFailed, (await Echo($"?CommandId={Guid.NewGuid()}&{sent}&Extra=1")).StatusCode);
 		using var check = db.Create();
 		Assert.Equal(id, Assert.Single(check.QueueItem).CommandId);
+	}
+
+	[Fact]
+	public async Task FailingRequest_Answers500_WithoutExceptionDetails()
+	{
+		TestFolders.Use();
+		using var db = new TestSyncDb();
+		// signed in without a local user: the getuserid action throws
+		var (host, client) = await StartAsync(db, Fake<IAuthService>.Create().Returns(nameof(IAuthService.IsLoggedIn), _ => true).Object);
+		using var _ = host;
+		using var __ = client;
+		var query = $"?CommandId={Guid.NewGuid()}&DateTime=2024-01-02T03:04:05Z";
+		var request = new HttpRequestMessage(HttpMethod.Get, "getuserid" + query);
+		request.Headers.Add("x-signature", DtoDataValidator.SignStringData(CertificateHandler.GetCert(), query));
+
+		var response = await client.SendAsync(request);
+
+		Assert.Equal((HttpStatusCode.InternalServerError, ""), (response.StatusCode, await response.Content.ReadAsStringAsync()));
+	}
+
+	[Fact]
+	public void ResponseDates_AreWrittenAsUtc()
+	{
+		var startup = (HttpServerStartup)RuntimeHelpers.GetUninitializedObject(typeof(HttpServerStartup));
+		var services = new ServiceCollection();
+		// the JSON settings are registered first; here it then stops at the registry read
+		try { startup.ConfigureServices(services); } catch (Exception) { }
+		using var provider = services.BuildServiceProvider();
+		var settings = provider.GetRequiredService<IOptions<MvcNewtonsoftJsonOptions>>().Value.SerializerSettings;
+		var utc = new DateTime(2024, 1, 2, 3, 4, 5, 678, DateTimeKind.Utc);
+
+		// a local time, and the same instant at +02:00 (this machine's zone may be UTC)
+		Assert.Equal("[\"2024-01-02T03:04:05.678Z\",\"2024-01-02T03:04:05.678Z\"]",
+			JsonConvert.SerializeObject(new object[] { utc.ToLocalTime(), new DateTimeOffset(utc).ToOffset(TimeSpan.FromHours(2)) }, settings));
 	}
 }

@@ -96,7 +96,7 @@ public class HashHelper : IDisposable
                 _wr.Write(floatValue.ToString("E", CultureInfo.InvariantCulture));
                 break;
             case DateTime dateTimeValue:
-                _wr.Write(dateTimeValue.ToString("yyyyMMdd HHmmss"));
+                _wr.Write(dateTimeValue.ToString("yyyyMMdd HHmmss", CultureInfo.InvariantCulture));
                 break;
             case string stringValue:
                 _wr.Write(stringValue);
@@ -172,7 +172,7 @@ public class HashHelper : IDisposable
 
         // Sorted by column name, falling back to the property name, so reflection order cannot
         // change the hash.
-        return results.OrderBy(x => x.ColumnName).ToList();
+        return results.OrderBy(x => x.ColumnName, StringComparer.InvariantCulture).ToList();
     }
 
     public void Dispose()

@@ -1,10 +1,13 @@
+using System.Globalization;
 using System.IO;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.HttpsPolicy;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -60,7 +63,7 @@ public class HttpServerStartup
                 options.SerializerSettings.ContractResolver = new DefaultContractResolver();
                 // Dates are written as UTC with milliseconds and a trailing Z, for example
                 // 2024-01-02T03:04:05.678Z.
-                var settings = new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ" };
+                var settings = new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", DateTimeStyles = DateTimeStyles.AdjustToUniversal, Culture = CultureInfo.InvariantCulture };
                 options.SerializerSettings.DateTimeZoneHandling = DateTimeZoneHandling.Utc;
                 options.SerializerSettings.Converters = new List<JsonConverter> { settings };
             });
@@ -129,7 +132,8 @@ public class HttpServerStartup
         // UseRouting must come before both custom middlewares, because they read GetEndpoint() to
         // find the matched controller action.
         app.UseRouting();
-        app.UseDeveloperExceptionPage();
+        if (app.ApplicationServices.GetRequiredService<IWebHostEnvironment>().IsDevelopment())
+            app.UseDeveloperExceptionPage();
         app.UseHttpsRedirection();
         app.UseAuthentication();
         // The extra-parameter check runs before the signature check. An unknown query key is
@@ -197,7 +201,7 @@ public class HttpServerStartup
                     catch(Exception ex)
                     {
                         c.Response.StatusCode = 500;
-                        c.Response.WriteAsync(ex.Message);
+                        errorMsg += ex.Message + "\n";
                     }
                     finally
                     {

@@ -217,14 +217,13 @@ public class SyncCommandFactory
                 var response = item.ToCommandResponse<MyBoxShareEntityResponseDto>();
                 var data = JsonConvert.DeserializeObject<MyBoxShareEntityResponseData>(item.CommandResponseData);
                 // The list is always set, so consumers get an empty list rather than null when the
-                // payload is null. AddRange throws if the payload exists but its
-                // SharedWithUsersStatus is null.
+                // payload or its SharedWithUsersStatus is null.
                 response.SharedWithUsersStatus = new List<MyBoxShareStatus>();
                 if (data != null)
                 {
                     response.DeviceStatus = data.DeviceStatus;
                     response.SubscriptionStatus = data.SubscriptionStatus;
-                    response.SharedWithUsersStatus.AddRange(data.SharedWithUsersStatus);
+                    response.SharedWithUsersStatus.AddRange(data.SharedWithUsersStatus ?? new List<MyBoxShareStatus>());
                 }
 
                 return response;

@@ -23,31 +23,37 @@ namespace OceanSync.DesktopApp.Models.LogProviders
 
         public void PushDebugLog<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter)
         {
-            _logEntries.Add(new LogEntry()
+            lock (_logEntries)
             {
-                LogLevel = logLevel,
-                EventId = eventId,
-                State = state!.ToString(),
-                Exception = exception,
-                FormattedLogString = formatter.Invoke(state, exception),
-                EventTime = DateTime.Now.ToString("T"),
-            });
+                _logEntries.Add(new LogEntry()
+                {
+                    LogLevel = logLevel,
+                    EventId = eventId,
+                    State = state!.ToString(),
+                    Exception = exception,
+                    FormattedLogString = formatter.Invoke(state, exception),
+                    EventTime = DateTime.Now.ToString("T"),
+                });
+            }
         }
 
         public string GetFormattedLogs(string logLevel, int numberOfRows = 500)
         {
             List<LogEntry> formattedLogEntries;
 
-            if (string.IsNullOrEmpty(logLevel))
+            lock (_logEntries)
             {
-                // With no level given, all levels are included.
-                formattedLogEntries = _logEntries.TakeLast(numberOfRows).ToList();
-            }
-            else
-            {
-                // Filters first and then takes the last rows, so the count applies to matching
-                // entries only.
-                formattedLogEntries = _logEntries.Where(x => SelectedLogLevel(logLevel).Contains(x.LogLevel)).ToList().TakeLast(numberOfRows).ToList();
+                if (string.IsNullOrEmpty(logLevel))
+                {
+                    // With no level given, all levels are included.
+                    formattedLogEntries = _logEntries.TakeLast(numberOfRows).ToList();
+                }
+                else
+                {
+                    // Filters first and then takes the last rows, so the count applies to matching
+                    // entries only.
+                    formattedLogEntries = _logEntries.Where(x => SelectedLogLevel(logLevel).Contains(x.LogLevel)).ToList().TakeLast(numberOfRows).ToList();
+                }
             }
 
             StringBuilder sb = new StringBuilder();
@@ -61,12 +67,13 @@ namespace OceanSync.DesktopApp.Models.LogProviders
         }
 
         /// <summary>
-        /// Returns the chosen level and every level more severe: "Warning" gives Error and Warning;
-        /// an unknown string gives all five, and Critical is never included.
+        /// Returns the chosen level and every level more severe: "Warning" gives Critical, Error and
+        /// Warning; an unknown string gives all six.
         /// </summary>
         private List<LogLevel> SelectedLogLevel(string logLevel)
         {
             List<LogLevel> logLevels = new List<LogLevel>();
+            logLevels.Add(LogLevel.Critical);
             logLevels.Add(LogLevel.Error);
             if (logLevel == LogLevel.Error.ToString())
             {
@@ -98,7 +105,10 @@ namespace OceanSync.DesktopApp.Models.LogProviders
 
         public void Clear()
         {
-            _logEntries.Clear();
+            lock (_logEntries)
+            {
+                _logEntries.Clear();
+            }
         }
     }
 }

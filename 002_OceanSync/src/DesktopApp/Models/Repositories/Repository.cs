@@ -118,12 +118,13 @@ namespace OceanSync.DesktopApp.Models.Repositories
         public async Task UpdateLocalMessagesCache(string correlationId)
         {
             // A cached row with an empty recipient means the cache holds messages not tied to a
-            // user, so the whole table is dropped and refetched from the stored manifest.
+            // user, so the whole table is dropped and its manifest reset to refetch everything.
             if (await _dbContext.CacheMessages.AnyAsync(x => x.RecipientId == Guid.Empty))
             {
                 // Removes every cached message, not only the ones with an empty recipient.
                 _dbContext.CacheMessages.RemoveRange(await _dbContext.CacheMessages.ToListAsync());
                 await _dbContext.SaveChangesAsync();
+                _localStorage.UpdateLastSyncCacheManifest(CommandType.FETCHMESSAGES, DateTime.MinValue);
             }
 
             // The manifest holds the newest LastModified already cached, so only newer messages
@@ -162,11 +163,12 @@ namespace OceanSync.DesktopApp.Models.Repositories
         public async Task UpdateLocalCloudSyncNotificationsCache(string? correlationId = null)
         {
             // Same reset rule as messages: any notification without a recipient clears the whole
-            // notification cache.
+            // notification cache and resets its manifest.
             if (await _dbContext.CacheCloudSyncNotifications.AnyAsync(x => x.RecipientId == Guid.Empty))
             {
                 _dbContext.CacheCloudSyncNotifications.RemoveRange(await _dbContext.CacheCloudSyncNotifications.ToListAsync());
                 await _dbContext.SaveChangesAsync();
+                _localStorage.UpdateLastSyncCacheManifest(CommandType.FETCHCLOUDSYNCNOTIFICATIONS, DateTime.MinValue);
             }
 
             var lastSync = _localStorage.GetLastSyncCacheManifest(CommandType.FETCHCLOUDSYNCNOTIFICATIONS);

@@ -33,6 +33,7 @@ namespace OceanSync.DesktopApp.Models.Services
         private readonly CancellationTokenSource _cancellationTokenSource;
         private readonly INotificationService _notificationService;
         private NotificationItem _connectionError;
+        private Task _connectionErrorTask = Task.CompletedTask;
 
         public HttpService(ILogger<HttpService> logger, IHttpClientFactory httpClientFactory,
             IAuthService authService, CancellationTokenSource cancellationTokenSource, 
@@ -229,8 +230,8 @@ namespace OceanSync.DesktopApp.Models.Services
                 return false;
             }
 
-            // Reached only after a successful probe; an error notification still pending in the
-            // background task may be added after this clear and then remain.
+            // Reached only after a successful probe; the clear runs after any error notification
+            // still pending in the background task, so that one is removed as well.
             ClearNotificationConnectionError();
 
             return true;
@@ -244,10 +245,10 @@ namespace OceanSync.DesktopApp.Models.Services
         {
             try
             {
-                Ping ping = new Ping();
+                using Ping ping = new Ping();
                 var testUrl = new Uri(host);
                 // Timeout is given in milliseconds, so 5 seconds becomes 5000.
-                var reply = ping.SendPingAsync(testUrl.Host, timeoutSeconds * 1000).Result;
+                var reply = await ping.SendPingAsync(testUrl.Host, timeoutSeconds * 1000);
                 return reply.Status == IPStatus.Success;
             }
             catch (Exception ex)
@@ -259,7 +260,8 @@ namespace OceanSync.DesktopApp.Models.Services
 
         private void SetNotificationConnectionError()
         {
-            Task.Run(() =>
+            // Queued behind any earlier set or clear, so they apply in the order the probes ended.
+            _connectionErrorTask = _connectionErrorTask.ContinueWith(_ =>
             {
                 _notificationService.SetStatus("Can't access melmeRio", Icons.cloud_alert);
                 // Keeps the handle so a later successful probe can remove this exact notification;
@@ -273,17 +275,21 @@ namespace OceanSync.DesktopApp.Models.Services
                        closeable: false,
                        showIndeterminateProgressBar: false
                    );
-            });
+            }, TaskScheduler.Default);
         }
         private void ClearNotificationConnectionError()
         {
-            // Nothing is cleared, and the status is not reset to "Ready", until an error has been
-            // recorded once.
-            if (_connectionError != null)
+            // Nothing is cleared, and the status is not reset to "Ready", unless an error is
+            // currently recorded.
+            _connectionErrorTask = _connectionErrorTask.ContinueWith(_ =>
             {
-                _notificationService.SetStatus("Ready", Icons.cloud_check);
-                _notificationService.RemoveNotification(_connectionError);
-            }
+                if (_connectionError != null)
+                {
+                    _notificationService.SetStatus("Ready", Icons.cloud_check);
+                    _notificationService.RemoveNotification(_connectionError);
+                    _connectionError = null;
+                }
+            }, TaskScheduler.Default);
         }
 
         public void ShowDiagnosticsTool()

@@ -31,9 +31,9 @@ namespace OceanSync.DesktopApp.Models.Services
 
         public void InitConnection(CancellationToken cancellationToken)
         {
-            // The host blocks its thread until cancellation, so it runs on a separate task to keep
-            // the caller free.
-            Task.Factory.StartNew(() => { StartListener(cancellationToken); }, cancellationToken);
+            // The host blocks this thread until cancellation, so the caller runs this on its own
+            // task; a failure to start the host reaches the caller through that task.
+            StartListener(cancellationToken);
         }
 
         public void StartListener(CancellationToken cancellationToken)
