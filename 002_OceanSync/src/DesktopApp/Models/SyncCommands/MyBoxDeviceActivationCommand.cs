@@ -48,9 +48,8 @@ namespace OceanSync.DesktopApp.Models.SyncCommands
             var commandRequest = JsonConvert
                 .DeserializeObject<MyBoxDeviceActivationCommandDto>(CommandRequestDto);
 
-            // Checks the request is present; FingerPrint and UserId are only rejected when the
-            // whole request is null.
-            if (string.IsNullOrEmpty(commandRequest?.FingerPrint.ToString()) || string.IsNullOrEmpty(commandRequest?.UserId.ToString()))
+            // Rejects a missing request, and a FingerPrint or UserId left out of it (an empty Guid).
+            if (commandRequest == null || commandRequest.FingerPrint == Guid.Empty || commandRequest.UserId == Guid.Empty)
             {
                 throw new ArgumentException("Missing required parameter");
             }
