@@ -6,7 +6,7 @@ using OceanSync.Core.Data.MyBox;
 namespace OceanSync.Core.Data.DbNextContextConfigs
 {
     /// <summary>
-    /// Maps Dept. Unlike the equipment mappings, the key is Id, and CloudID is an ordinary column.
+    /// Maps Dept. The key is Id, and CloudID is an ordinary column.
     /// </summary>
     public class DepartmentConfiguration : IEntityTypeConfiguration<Dept>
     {
