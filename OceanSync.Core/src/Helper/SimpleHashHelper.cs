@@ -16,7 +16,6 @@ public static class SimpleHashHelper
         // BitConverter output is uppercase hex pairs with dashes; removing them gives 64
         // characters.
         var withDashes = BitConverter.ToString(hashedBytes);
-        var removedDashes = withDashes.Replace("-", String.Empty);
-        return removedDashes;
+        return withDashes.Replace("-", String.Empty);
     }
 }

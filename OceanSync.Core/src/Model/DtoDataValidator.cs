@@ -26,9 +26,8 @@ namespace OceanSync.Core.Model
                 signature = HttpUtility.UrlDecode(signature);
                 var originalBytes = Encoding.UTF8.GetBytes(stringData);
                 var signatureBytes = Convert.FromBase64String(signature);
-                var data = SignatureHelper.VerifyData(cert, originalBytes, 
+                return SignatureHelper.VerifyData(cert, originalBytes, 
                     signatureBytes,HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                return data;
             }
             catch (Exception)
             {
@@ -48,8 +47,7 @@ namespace OceanSync.Core.Model
                 var byteArrayToSign = Encoding.UTF8.GetBytes(strData);
                 var signature = SignatureHelper.SignData(cert, byteArrayToSign,HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                 var base64 = Convert.ToBase64String(signature);
-                var urlEncodedSignature = HttpUtility.UrlEncode(base64);
-                return urlEncodedSignature;
+                return HttpUtility.UrlEncode(base64);
             }
             catch (Exception)
             {
@@ -66,8 +64,7 @@ namespace OceanSync.Core.Model
             // Verification needs only the public key, so a certificate without its private key
             // will do.
             using var rsa = cert.GetRSAPublicKey();
-            var data = rsa.VerifyData(objectByteArray, signatureBytes, hashAlgo, padding);
-            return data;
+            return rsa.VerifyData(objectByteArray, signatureBytes, hashAlgo, padding);
         }
 
         public byte[] SignData(X509Certificate2 cert, byte[] objectToByteArray,  HashAlgorithmName hashAlgo, RSASignaturePadding padding)
