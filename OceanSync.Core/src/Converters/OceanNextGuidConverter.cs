@@ -20,7 +20,7 @@ namespace OceanSync.Core.Converters
         {
             // Guid.ToString() gives lowercase without braces, so both the case change and the
             // braces are added here.
-            return ("{" + guid.ToString().ToUpper()) + "}";
+            return "{" + guid.ToString().ToUpper() + "}";
         }
 
         private static Guid ToGuid(string s)
