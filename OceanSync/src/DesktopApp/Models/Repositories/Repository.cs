@@ -147,11 +147,11 @@ namespace OceanSync.DesktopApp.Models.Repositories
 
             // Info messages are stored as System in the cache, so readers filtering on Info never
             // see them.
-            var systemMessageType = messages.Where(cloudMessage => cloudMessage.Category == CloudMessageCategory.Info);
+            var infoMessages = messages.Where(cloudMessage => cloudMessage.Category == CloudMessageCategory.Info);
 
-            foreach (var messageType in systemMessageType)
+            foreach (var infoMessage in infoMessages)
             {
-                messageType.Category = CloudMessageCategory.System;
+                infoMessage.Category = CloudMessageCategory.System;
             }
 
             // Messages are stored before the manifest advances; if storing throws, the manifest
