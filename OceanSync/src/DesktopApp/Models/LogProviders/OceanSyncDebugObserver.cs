@@ -36,10 +36,10 @@ namespace OceanSync.DesktopApp.Models.LogProviders
             Semaphore.Release();
         }
 
-        public static void Unsubscribe(IOceanSyncDebugObservable objectId)
+        public static void Unsubscribe(IOceanSyncDebugObservable observer)
         {
             Semaphore.WaitOne();
-            _observers.Remove(objectId);
+            _observers.Remove(observer);
             Semaphore.Release();
         }
     }
