@@ -117,8 +117,7 @@ namespace OceanSync.DesktopApp.Models.Services
             else
             {
                 string jsonString = await responseMessage.Content.ReadAsStringAsync();
-                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(jsonString);
-                return response;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(jsonString);
             }
         }
 
@@ -182,8 +181,7 @@ namespace OceanSync.DesktopApp.Models.Services
             else
             {
                 string jsonString = await responseMessage.Content.ReadAsStringAsync();
-                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(jsonString);
-                return response;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(jsonString);
             }
         }
 
@@ -305,11 +303,11 @@ namespace OceanSync.DesktopApp.Models.Services
         {
             var internetAvailable = false;
             // Null when Windows has no active internet profile, which counts as no access.
-            ConnectionProfile connections = NetworkInformation.GetInternetConnectionProfile();
+            ConnectionProfile connectionProfile = NetworkInformation.GetInternetConnectionProfile();
 
-            if (connections != null)
+            if (connectionProfile != null)
             {
-                internetAvailable = (connections.GetNetworkConnectivityLevel() ==
+                internetAvailable = (connectionProfile.GetNetworkConnectivityLevel() ==
                     NetworkConnectivityLevel.InternetAccess);
             }
             if (!internetAvailable)
