@@ -83,10 +83,8 @@ namespace OceanSync.DesktopApp.Models.Services
             {
                 var properties = IPGlobalProperties.GetIPGlobalProperties();
 
-                var listener = properties.GetActiveTcpListeners()
+                return properties.GetActiveTcpListeners()
                     .Any(tcpi => tcpi.Port == _port);
-        
-                return listener;              
             }
             catch (Exception)
             {
