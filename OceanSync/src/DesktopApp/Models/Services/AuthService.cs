@@ -325,7 +325,7 @@ namespace OceanSync.DesktopApp.Models.Services
             {
 
                 var mainWindow = _serviceProvider.GetService<MainWindow>();
-                var customWebUiSetup = new MelmeRioSignInCustomWebUi(mainWindow, "melmeRio login", 600, 800, WindowStartupLocation.CenterScreen);
+                var customWebUiSetup = new MelmeRioSignInCustomWebUi(mainWindow, "melmeRio login", MelmeRioSignInCustomWebUi.DefaultWindowWidth, MelmeRioSignInCustomWebUi.DefaultWindowHeight, WindowStartupLocation.CenterScreen);
 
                 var authenticationResult = await _publicClientApplication.AcquireTokenInteractive(_scopes).WithCustomWebUi(customWebUiSetup).ExecuteAsync(_cancellationTokenSource.Token);
 
