@@ -19,7 +19,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
             this._httpService = httpService;
             this._authService = authService;
         }
-        public async Task DoSyncJob(string co)
+        public async Task DoSyncJob(string correlationId)
         {
             // Skips quietly when offline or not signed in with an OceanNext user, so the job never
             // throws for these ordinary states.

@@ -19,7 +19,7 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
             this._httpService = httpService;
             this._authService = authService;
         }
-        public async Task DoSyncJob(string co)
+        public async Task DoSyncJob(string correlationId)
         {
             // Both a connection and an OceanNext login are required; otherwise the run is skipped
             // without error.
