@@ -15,7 +15,7 @@ namespace OceanSync.DesktopApp.Models.Interfaces
         /// <summary>
         /// Takes the entities that were sent, keyed by id, together with the server's push results.
         /// </summary>
-        Task<bool> TryMarkAsPushed(Dictionary<Guid, IEntity> entity, List<EntityPushResponse> pushResponse);
+        Task<bool> TryMarkAsPushed(Dictionary<Guid, IEntity> takenEntitiesDictionary, List<EntityPushResponse> pushResponses);
         Task<UpdatedEntity> WriteEntityAsync<T>(T entity) where T : class, IEntity;
         Task<IEntity> GetEntity(Guid entityId, EntityType entityType) ;
     }

@@ -26,7 +26,7 @@ namespace OceanSync.DesktopApp.Models.Interfaces
         /// <summary>
         /// Loads the command from a queue item.
         /// </summary>
-        void AddData(OceanQueueItem cr);
+        void AddData(OceanQueueItem item);
         /// <summary>
         /// Runs the command and returns response data, or null.
         /// </summary>
