@@ -148,20 +148,20 @@ public class ExposureLogsCommand : BaseSyncCommand
             // FirstOrDefault returns null and the property access throws.
             var meterProbeItems = sectionItems.FirstOrDefault(x => x.SectionId.ToString() == id)
                 .SectionMeterProbeItems;
-            var meterNameList = new List<SectionMeterProbeItemCloud>();
+            var nonMeterItems = new List<SectionMeterProbeItemCloud>();
             SectionMeterProbeItemCloud meterProbeItem = null;
             if (meterProbeItems != null)
             {
                 // Only the first meter is kept; any further meters are dropped from the label, and
                 // non-meters are all kept.
                 meterProbeItem = meterProbeItems.FirstOrDefault(IsMeter);
-                meterNameList = meterProbeItems.Where(m => !IsMeter(m)).ToList();
+                nonMeterItems = meterProbeItems.Where(m => !IsMeter(m)).ToList();
             }
 
             var itemTypesString = "";
             // With no meter, the label starts with ", ", as in "Log [, P1]".
             if (meterProbeItem != null) itemTypesString = meterProbeItem.ItemName;
-            foreach (var meterProbe in meterNameList) itemTypesString += ", " + meterProbe.ItemName;
+            foreach (var meterProbe in nonMeterItems) itemTypesString += ", " + meterProbe.ItemName;
 
             _notificationService.AddNotification("Log [" + itemTypesString + "]",
                 DateTime.Now.ToString(CultureInfo.InvariantCulture) ?? "", Icons.check, () =>
