@@ -63,9 +63,9 @@ public class HttpServerStartup
                 options.SerializerSettings.ContractResolver = new DefaultContractResolver();
                 // Dates are written as UTC with milliseconds and a trailing Z, for example
                 // 2024-01-02T03:04:05.678Z.
-                var settings = new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", DateTimeStyles = DateTimeStyles.AdjustToUniversal, Culture = CultureInfo.InvariantCulture };
+                var dateTimeConverter = new IsoDateTimeConverter { DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", DateTimeStyles = DateTimeStyles.AdjustToUniversal, Culture = CultureInfo.InvariantCulture };
                 options.SerializerSettings.DateTimeZoneHandling = DateTimeZoneHandling.Utc;
-                options.SerializerSettings.Converters = new List<JsonConverter> { settings };
+                options.SerializerSettings.Converters = new List<JsonConverter> { dateTimeConverter };
             });
         services.AddDbContext<SyncDbContext>(options =>
         {
@@ -304,15 +304,15 @@ public class HttpServerStartup
                 // Only the first action parameter's type is looked at. Its public property names
                 // form the allowed query keys. An action with no parameters yields null and skips
                 // the check.
-                var parameterTypes = controllerActionDescriptor?.Parameters!
+                var parameterProperties = controllerActionDescriptor?.Parameters!
                     .Select(p => p.ParameterType.GetProperties())
                     .FirstOrDefault();
-                if (parameterTypes == null)
+                if (parameterProperties == null)
                     return;
                 var parameterNames = new List<string?>();
-                foreach (var parameter in parameterTypes)
+                foreach (var property in parameterProperties)
                 {
-                    parameterNames.Add(parameter.Name);
+                    parameterNames.Add(property.Name);
                 }
                 // Matching ignores case, so "commandid" and "CommandId" are both accepted.
                 var allowedParameterNames = new HashSet<string?>(parameterNames, StringComparer.OrdinalIgnoreCase);
