@@ -420,12 +420,12 @@ namespace OceanSync.DesktopApp
             sync?.StartSync();
             sync?.StartCleaning();
             // Resolving EventService creates the singleton now instead of when it is first used.
-            var triggerSequenceConsumer = _serviceProvider.GetService<EventService>();
+            var eventService = _serviceProvider.GetService<EventService>();
             
             // The executable path is quoted so a path with spaces reads as one value from the
             // registry.
-            string appDataFolder = Process.GetCurrentProcess().MainModule?.FileName;
-            string exePath = $"\"{appDataFolder}\"";
+            string exeFileName = Process.GetCurrentProcess().MainModule?.FileName;
+            string exePath = $"\"{exeFileName}\"";
             string exeVersion = Assembly.GetExecutingAssembly().GetName().Version?.ToString();
             RegistryHelper.WriteStringToOceanSyncRegistry("ExePath", exePath);
             RegistryHelper.WriteStringToOceanSyncRegistry("ExeVersion", exeVersion);
