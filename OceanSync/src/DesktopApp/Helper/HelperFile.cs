@@ -145,10 +145,10 @@ public class HashHelper : IDisposable
     /// Skips OmitFromHash properties and also null or empty-string values, so null and "" hash the
     /// same.
     /// </summary>
-    private static List<EntityProperty> GetSortedProperties(List<PropertyInfo> orderedEnumerable, object entity)
+    private static List<EntityProperty> GetSortedProperties(List<PropertyInfo> properties, object entity)
     {
         var results = new List<EntityProperty>();
-        foreach (var itm in orderedEnumerable)
+        foreach (var itm in properties)
         {
             var customAttributes = itm.GetCustomAttributes(true).ToList();
             if (customAttributes.Find(x => x.GetType() == typeof(OmitFromHashAttribute)) == null)
