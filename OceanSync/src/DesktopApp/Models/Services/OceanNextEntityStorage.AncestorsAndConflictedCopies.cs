@@ -33,7 +33,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
             if (folder is not null)
                 entitiesAccross.Insert(0, folder);
         }
-        // build bubble ancestry
+        // build folder ancestry
         if (folder is not null)
         {
             // Every parent is inserted at index 0, so the list stays outermost first. The loop
@@ -60,7 +60,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 roomId = session.RoomId.Value;
             }
         }
-        // build hall ancestry
+        // build room ancestry
         if (roomId != Guid.Empty)
         {
             // Each level is added only if it was found locally. A missing room or department stops

@@ -22,11 +22,11 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 {
                     // localEntity is the stored row for the cloud copy, found by CloudID, while
                     // existingEntity is the new local row, found by its local Id.
-                    Dept localEntity = await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    Dept localEntity = await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
                     // Neither lookup is checked for null before its parent id is read, so both
                     // rows must already be in the local database when this runs.
-                    Dept existingEntity = await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    Dept existingEntity = await _oceanNextDbContext.Dept.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // NameExistsInSameFolder runs first, so the parent comparison is only reached
                     // when it returns true; a department clashes only when both rows share the
@@ -35,17 +35,17 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(Generator):
                 {
-                    Generator localEntity = await _oceanNextDbContext.Generator.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    Generator localEntity = await _oceanNextDbContext.Generator.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    Generator existingEntity = await _oceanNextDbContext.Generator.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    Generator existingEntity = await _oceanNextDbContext.Generator.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     return await NameExistsInSameFolder(conflictedCopy) && localEntity.RoomId == existingEntity.RoomId;
                 }
             case var type when type == typeof(MeasFolder):
                 {
-                    MeasFolder localEntity = await _oceanNextDbContext.MeasFolder.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    MeasFolder localEntity = await _oceanNextDbContext.MeasFolder.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    MeasFolder existingEntity = await _oceanNextDbContext.MeasFolder.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    MeasFolder existingEntity = await _oceanNextDbContext.MeasFolder.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // A measurement folder clashes only when both its room and its parent folder
                     // match, so identically named folders in different rooms or branches are
@@ -54,17 +54,17 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(ReportTemplate):
                 {
-                    ReportTemplate localEntity = await _oceanNextDbContext.ReportTemplate.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    ReportTemplate localEntity = await _oceanNextDbContext.ReportTemplate.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    ReportTemplate existingEntity = await _oceanNextDbContext.ReportTemplate.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    ReportTemplate existingEntity = await _oceanNextDbContext.ReportTemplate.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     return await NameExistsInSameFolder(conflictedCopy) && localEntity.FolderId == existingEntity.FolderId;
                 }
             case var type when type == typeof(ReportTemplateFolder):
                 {
-                    ReportTemplateFolder localEntity = await _oceanNextDbContext.ReportTemplateFolder.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    ReportTemplateFolder localEntity = await _oceanNextDbContext.ReportTemplateFolder.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    ReportTemplateFolder existingEntity = await _oceanNextDbContext.ReportTemplateFolder.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    ReportTemplateFolder existingEntity = await _oceanNextDbContext.ReportTemplateFolder.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // Template folders compare ParentFolderId, so sibling folders clash and
                     // folders in different branches do not; if both parent ids are null, as for
@@ -73,9 +73,9 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(Room):
                 {
-                    Room localEntity = await _oceanNextDbContext.Room.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    Room localEntity = await _oceanNextDbContext.Room.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    Room existingEntity = await _oceanNextDbContext.Room.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    Room existingEntity = await _oceanNextDbContext.Room.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // Rooms are compared by department, so the same room name can exist once in
                     // each department.
@@ -83,9 +83,9 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(SessionMeas):
                 {
-                    SessionMeas localEntity = await _oceanNextDbContext.SessionMeas.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    SessionMeas localEntity = await _oceanNextDbContext.SessionMeas.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    SessionMeas existingEntity = await _oceanNextDbContext.SessionMeas.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    SessionMeas existingEntity = await _oceanNextDbContext.SessionMeas.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // Sessions need both the same room and the same folder to count as a clash,
                     // unlike templates, which compare the folder alone.
@@ -93,25 +93,25 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(SessionTemplate):
                 {
-                    SessionTemplate localEntity = await _oceanNextDbContext.SessionTemplate.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    SessionTemplate localEntity = await _oceanNextDbContext.SessionTemplate.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    SessionTemplate existingEntity = await _oceanNextDbContext.SessionTemplate.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    SessionTemplate existingEntity = await _oceanNextDbContext.SessionTemplate.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     return await NameExistsInSameFolder(conflictedCopy) && localEntity.FolderId == existingEntity.FolderId;
                 }
             case var type when type == typeof(SessionTemplateFolder):
                 {
-                    SessionTemplateFolder localEntity = await _oceanNextDbContext.SessionTemplateFolder.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    SessionTemplateFolder localEntity = await _oceanNextDbContext.SessionTemplateFolder.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    SessionTemplateFolder existingEntity = await _oceanNextDbContext.SessionTemplateFolder.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    SessionTemplateFolder existingEntity = await _oceanNextDbContext.SessionTemplateFolder.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     return await NameExistsInSameFolder(conflictedCopy) && localEntity.ParentFolderId == existingEntity.ParentFolderId;
                 }
             case var type when type == typeof(Tube):
                 {
-                    Tube localEntity = await _oceanNextDbContext.Tube.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    Tube localEntity = await _oceanNextDbContext.Tube.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    Tube existingEntity = await _oceanNextDbContext.Tube.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    Tube existingEntity = await _oceanNextDbContext.Tube.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // A tube's name is only unique within its generator, so tubes on different
                     // generators may share a name.
@@ -119,9 +119,9 @@ public partial class OceanNextEntityStorage : IEntityStorage
                 }
             case var type when type == typeof(UserDefEquipment):
                 {
-                    UserDefEquipment localEntity = await _oceanNextDbContext.UserDefEquipment.FirstOrDefaultAsync(x => x.CloudID == ((IEntity)conflictedCopy).CloudID);
+                    UserDefEquipment localEntity = await _oceanNextDbContext.UserDefEquipment.FirstOrDefaultAsync(x => x.CloudID == conflictedCopy.CloudID);
 
-                    UserDefEquipment existingEntity = await _oceanNextDbContext.UserDefEquipment.FirstOrDefaultAsync(x => x.Id == ((IEntity)newEntity).Id);
+                    UserDefEquipment existingEntity = await _oceanNextDbContext.UserDefEquipment.FirstOrDefaultAsync(x => x.Id == newEntity.Id);
 
                     // Equipment is scoped by ParentId; two equipment rows with the same name under
                     // different parents do not clash.

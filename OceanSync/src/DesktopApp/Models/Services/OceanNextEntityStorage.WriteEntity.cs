@@ -79,7 +79,7 @@ public partial class OceanNextEntityStorage : IEntityStorage
             {
                 // The stored version is cloned into a new entity that keeps the local edits. Its
                 // name starts at index 0, unlike the new-record path, which starts at 1.
-                var remoteEntityAlternative = (IEntity)remoteEntity.Clone();
+                var remoteEntityAlternative = remoteEntity.Clone();
                 copyName = remoteEntityAlternative.Name;
                 var i = 0;
                 remoteEntityAlternative.Name = GetConflictedEntityName(copyName, i);
