@@ -379,9 +379,7 @@ public class MyBoxService : IMyBoxService
                 // response is not tracked.
                 var cloneEntity = entity.Clone();
 
-                bool tmp = onlyModified ? true : false;
-                
-                await WriteEntityToQueueDatabase<T>(cloneEntity, lastSynced, tmp);
+                await WriteEntityToQueueDatabase<T>(cloneEntity, lastSynced, onlyModified);
             }
             
             pulledCount += entitiesResponse.Entities.Count;
@@ -391,7 +389,7 @@ public class MyBoxService : IMyBoxService
                 TotalElements = totalCount,
                 EntityType = EntityExtensions.GetTypeAsEntityType<T>(),
                 PulledElements = pulledCount,
-                Percent = ((double)pulledCount / (double)totalCount) * 100.0,
+                Percent = ((double)pulledCount / totalCount) * 100.0,
                 Operation = "Downloading"
             };
 
@@ -600,7 +598,7 @@ public class MyBoxService : IMyBoxService
                         TotalElements = entities.Count,
                         PushedElements = i,
                         EntityType = takenEntities.FirstOrDefault()!.EntityType,
-                        Percent = (double)i / (double)entities.Count * 100.0
+                        Percent = (double)i / entities.Count * 100.0
                     };
 
                     _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPushProgressEvent, progress);
@@ -730,7 +728,7 @@ public class MyBoxService : IMyBoxService
                         TotalElements = entities.Count,
                         PushedElements = i,
                         EntityType = takenEntities.FirstOrDefault()!.EntityType,
-                        Percent = (double)i / (double)entities.Count * 100.0
+                        Percent = (double)i / entities.Count * 100.0
                     };
 
                     _notificationService.SendMessage(NotificationActionMessage.SendMyBoxPushProgressEvent, progress);
@@ -860,7 +858,7 @@ public class MyBoxService : IMyBoxService
                         var stat = new MyBoxShareStatus
                         {
                             EntityType = shareEntity.EntityType,
-                            EntityId = (Guid?)shareEntity.EntityId,
+                            EntityId = shareEntity.EntityId,
                             SharedWithUserEmail = userEmailForShare,
                             MyBoxShareStatusCode = MyBoxShareStatusCode.EntityNotFound,
                             SharedAt = DateTime.MinValue,
@@ -877,7 +875,7 @@ public class MyBoxService : IMyBoxService
                             var stat = new MyBoxShareStatus
                             {
                                 EntityType = shareEntity.EntityType,
-                                EntityId = (Guid?)shareEntity.EntityId,
+                                EntityId = shareEntity.EntityId,
                                 SharedWithUserEmail = userEmailForShare,
                                 MyBoxShareStatusCode = MyBoxShareStatusCode.EntityWithoutCloudID,
                                 SharedAt = DateTime.MinValue,
@@ -1195,7 +1193,7 @@ public class MyBoxService : IMyBoxService
                     TotalElements = queuedEntities.Count,
                     EntityType = EntityExtensions.GetTypeAsEntityType<T>(),
                     PulledElements = index,
-                    Percent = ((double)index / (double)queuedEntities.Count) * 100.0,
+                    Percent = ((double)index / queuedEntities.Count) * 100.0,
                     Operation = "Writing"
                 };
 
@@ -1236,9 +1234,7 @@ public class MyBoxService : IMyBoxService
 
         try
         {
-            var response = await _repository.MyBoxDeviceActivationStatus(myBoxDeviceActivationStatusRequest, correlationId);
-
-            return response;
+            return await _repository.MyBoxDeviceActivationStatus(myBoxDeviceActivationStatusRequest, correlationId);
 
         }
         catch (Exception ex)
@@ -1256,9 +1252,7 @@ public class MyBoxService : IMyBoxService
 
         try
         {
-            var response = await _repository.MyBoxRestart(request, correlationId);
-
-            return response;
+            return await _repository.MyBoxRestart(request, correlationId);
 
         }
         catch (Exception ex)
