@@ -412,15 +412,13 @@ namespace OceanSync.DesktopApp.Models.Services
         {
             // None is always true here. The other values are measured once per run
             // and lowered by failures during the run.
-            var returnDictionary = new Dictionary<Capability, bool>
+            return new Dictionary<Capability, bool>
             {
                 { Capability.Internet, await _httpService.CheckInternetConnection() },
                 { Capability.Cloud, await _httpService.CheckOceanCloudConnection() },
                 { Capability.Authorized, _authService.IsLoggedIn() },
                 { Capability.None, true }
             };
-
-            return returnDictionary;
         }
 
         private ISyncCommand GetQueueItemAsCommand(OceanQueueItem queueItem)
