@@ -62,8 +62,8 @@ public class SyncQueueCleaner
  
         
         // With 1200 rows and a 1000-row cap, the 200 oldest rows are removed.
-        var ids = _dbContext.TelemetricsData.OrderBy(x => x.CreatedAt).Take(currentCount - rows);
-        _dbContext.TelemetricsData.RemoveRange(ids);
+        var oldestRows = _dbContext.TelemetricsData.OrderBy(x => x.CreatedAt).Take(currentCount - rows);
+        _dbContext.TelemetricsData.RemoveRange(oldestRows);
         _dbContext.SaveChanges();
     }
 }
