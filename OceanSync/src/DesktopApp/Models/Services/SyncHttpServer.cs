@@ -41,36 +41,30 @@ namespace OceanSync.DesktopApp.Models.Services
             // The same certificate is fetched or created before the host is built, because Kestrel
             // needs it when binding the HTTPS listener.
             var cert = CertificateHandler.GetOrCreateCert();
-            WebHostBuilderExtensions.UseStartup<HttpServerStartup>(WebHostBuilderExtensions.ConfigureLogging(WebHostBuilderKestrelExtensions.UseKestrel(
-                    new WebHostBuilder(), o => { o.Listen(IPAddress.Loopback, 5512,
+            new WebHostBuilder().UseKestrel(o => { o.Listen(IPAddress.Loopback, 5512,
                         options =>
                         {
-                            ListenOptionsHttpsExtensions.UseHttps(options, cert, c =>
+                            options.UseHttps(cert, c =>
                             {
                                 c.SslProtocols = SslProtocols.Tls12;
                             });
                         });
-                    }),
-                logging =>
+                    })
+                .ConfigureLogging(logging =>
                 {
-                    ConsoleLoggerExtensions.AddConsole(logging);
-                    DebugLoggerFactoryExtensions.AddDebug(logging);
-                })).ConfigureServices(service =>
+                    logging.AddConsole();
+                    logging.AddDebug();
+                }).UseStartup<HttpServerStartup>().ConfigureServices(service =>
             {
                 // The host gets its own container, so this instance and the app's existing service
                 // instances are registered as singletons to share state with the desktop side
                 // rather than creating new copies.
-                ServiceCollectionServiceExtensions.AddSingleton(service, (ISyncServer) this);
-                ServiceCollectionServiceExtensions.AddSingleton<IHttpService>(service,
-                    ServiceProviderServiceExtensions.GetService<IHttpService>(_serviceProvider));
-                ServiceCollectionServiceExtensions.AddSingleton<IAuthService>(service,
-                    ServiceProviderServiceExtensions.GetService<IAuthService>(_serviceProvider));
-                ServiceCollectionServiceExtensions.AddSingleton<ILoggerFactory>(service,
-                    ServiceProviderServiceExtensions.GetService<ILoggerFactory>(_serviceProvider));
-                ServiceCollectionServiceExtensions.AddSingleton<IMyBoxService>(service,
-                    ServiceProviderServiceExtensions.GetService<IMyBoxService>(_serviceProvider));
-                ServiceCollectionServiceExtensions.AddSingleton<INotificationService>(service,
-                    ServiceProviderServiceExtensions.GetService<INotificationService>(_serviceProvider));
+                service.AddSingleton((ISyncServer) this);
+                service.AddSingleton(_serviceProvider.GetService<IHttpService>());
+                service.AddSingleton(_serviceProvider.GetService<IAuthService>());
+                service.AddSingleton(_serviceProvider.GetService<ILoggerFactory>());
+                service.AddSingleton(_serviceProvider.GetService<IMyBoxService>());
+                service.AddSingleton(_serviceProvider.GetService<INotificationService>());
             }).Build().RunAsync(cancellationToken).Wait();
         }
 
