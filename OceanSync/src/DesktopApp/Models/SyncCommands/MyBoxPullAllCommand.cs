@@ -26,7 +26,7 @@ namespace OceanSync.DesktopApp.Models.SyncCommands;
 /// </summary>
 public class MyBoxPullAllCommand : BaseSyncCommand
 {
-    private readonly ILogger<MyBoxPushAllCommand> _logger;
+    private readonly ILogger<MyBoxPullAllCommand> _logger;
     private readonly IMyBoxService _myBoxService;
     private readonly IAuthService _authService;
     private readonly MutexService _mutexService;
@@ -35,7 +35,7 @@ public class MyBoxPullAllCommand : BaseSyncCommand
     private readonly IConfiguration _config;
 
     public MyBoxPullAllCommand(
-        ILogger<MyBoxPushAllCommand> logger,
+        ILogger<MyBoxPullAllCommand> logger,
         SyncCommandHelper syncCommandHelper,
         IMyBoxService myBoxService,
         IAuthService authService,

@@ -14,13 +14,13 @@ namespace OceanSync.DesktopApp.Models.SyncJobs
     public class TelemetricsDataSyncJob : ISyncJob
     {
         private readonly IRepository _repository;
-        private readonly ILogger<WaveformsSyncJob> _logger;
+        private readonly ILogger<TelemetricsDataSyncJob> _logger;
         private readonly IHttpService _httpService;
         private IStorage _localStorage;
         private readonly IConfiguration _configuration;
         public TelemetricsDataSyncJob(
             IRepository repository,
-            ILogger<WaveformsSyncJob> logger,
+            ILogger<TelemetricsDataSyncJob> logger,
             IHttpService httpService,
             IStorage localStorage,
             IConfiguration configuration)
