@@ -32,7 +32,7 @@ namespace OceanSync.Core.Data
         /// Lists the five exposure tables; the returned wrapper forbids callers from changing the
         /// list.
         /// </summary>
-        public IReadOnlyCollection<IEntityType> GetKnownTableNames() => KnownTables.AsReadOnly();
+        public IReadOnlyCollection<IEntityType> GetKnownTables() => KnownTables.AsReadOnly();
 
         public DbSet<SectionItem> Section { get; set; }
         public DbSet<SectionExposureItem> SectionExposure { get; set; }

@@ -73,7 +73,7 @@ public class ExposureOceanNextDbManager
     /// </summary>
     public string? GetSqlIfExcessData()
     {
-        var knownTables = _context.GetKnownTableNames();
+        var knownTables = _context.GetKnownTables();
         var excessColumnsCount = NumOfExcessColumns(knownTables);
 
         if (excessColumnsCount <= 0)
